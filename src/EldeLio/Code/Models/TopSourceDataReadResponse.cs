@@ -1,0 +1,9 @@
+namespace EldeLio.Code.Models
+{
+  /// <summary>
+  /// Has no members yet; nothing is deserialized into it.
+  /// </summary>
+  class TopSourceDataReadResponse
+  {
+  }
+}

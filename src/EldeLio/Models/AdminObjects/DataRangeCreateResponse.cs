@@ -1,0 +1,10 @@
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Outcome of the create.
+    /// </summary>
+    public class DataRangeCreateResponse
+    {
+        public UpdateObjectResult Result { get; set; }
+    }
+}

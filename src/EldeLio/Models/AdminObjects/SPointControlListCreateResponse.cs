@@ -1,0 +1,12 @@
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Holds only the outcome; no new key comes back here.
+    /// </summary>
+    public class SPointControlListCreateResponse
+    {
+        public UpdateObjectResult Result { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using EldeLio.Utils;
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Wraps a single image record.
+    /// </summary>
+    public class SPointImageCreateRequest
+    {
+        public SPointImage Image { get; set; }
+    }
+}

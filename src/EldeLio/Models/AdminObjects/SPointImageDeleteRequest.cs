@@ -1,0 +1,13 @@
+using EldeLio.Utils;
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Key of the image to remove.
+    /// </summary>
+    public class SPointImageDeleteRequest
+    {
+        public long ImagePkey { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using EldeLio.Utils;
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Holds only the outcome of the delete.
+    /// </summary>
+    public class SPointImageDeleteResponse
+    {
+        public DeleteObjectResult Result { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using EldeLio.Utils;
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Carries the whole image, including its Version.
+    /// </summary>
+    public class SPointImageUpdateRequest
+    {
+        public SPointImage Image { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using EldeLio.Utils;
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Returns the image as saved.
+    /// </summary>
+    public class SPointImageUpdateResponse
+    {
+        public UpdateObjectResult Result { get; set; }
+        public SPointImage Image { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using EldeLio.Models.Database;
+
+namespace EldeLio.Models.AdminObjects
+{
+    /// <summary>
+    /// Returns the profile as saved.
+    /// </summary>
+    public class SPointProfileUpdateResponse
+    {
+        public UpdateObjectResult Result { get; set; }
+        public SPointProfile SPointProfile { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace EldeLio.Models.GridObjects
+{
+    /// <summary>
+    /// Response wrapping the account status rows.
+    /// </summary>
+    public class OrgStatusSPointGridItemsReadResponse
+    {
+        public List<AccountStatusGridItem> AccountStatusGridItems { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+using EldeLio.Models.AdminObjects;
+using EldeLio.Models.InterfaceObjects;
+using System.Collections.Generic;
+
+namespace EldeLio.Models.ImportObjects
+{
+    /// <summary>
+    /// Batch of imported account rows; ErrorResponses starts empty, and ImportGridItems stays null
+    /// until it is set.
+    /// </summary>
+    public class ImpAccountDocument : IIexDocument
+    {
+        public ImpAccountDocument()
+        {
+            ErrorResponses = new List<ErrorResponse>();
+        }
+
+        public List<ImpAccountGridItem> ImportGridItems { get; set; }
+
+        public string Success { get; set; }
+
+        public List<ErrorResponse> ErrorResponses { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using EldeLio.Models.AdminObjects;
+using EldeLio.Models.InterfaceObjects;
+using EldeLio.Models.ImportObjects.GridItems;
+using System.Collections.Generic;
+
+namespace EldeLio.Models.ImportObjects
+{
+    /// <summary>
+    /// Batch of imported shipment rows; ErrorResponses starts empty, and ImportGridItems stays null
+    /// until it is set.
+    /// </summary>
+    public class ImpSourceShipMidlandDocument : IIexDocument
+    {
+        public ImpSourceShipMidlandDocument()
+        {
+            ErrorResponses = new List<ErrorResponse>();
+        }
+
+        public List<ImpSourceShipMidlandGridItem> ImportGridItems { get; set; }
+
+        public string Success { get; set; }
+
+        public List<ErrorResponse> ErrorResponses { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+using EldeLio.Models.GridObjects;
+
+namespace EldeLio.Models.RptObjects
+{
+    public class GatewayGridItemsReadResponse
+    {
+        public List<GatewayGridItem> GatewayGridItems { get; set; }
+        /// <summary>
+        /// Error text sent with the items, if any.
+        /// </summary>
+        public string ExceptionMessage { get; set; }
+    }
+}

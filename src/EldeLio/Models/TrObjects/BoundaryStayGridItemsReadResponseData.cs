@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace EldeLio.Models.TrObjects
+{
+    public class BoundaryStayGridItemsReadResponseData
+    {
+        /// <summary>
+        /// Rows come back here, with ErrorMessage carrying any failure text.
+        /// </summary>
+        public List<EldeLio.Models.GridObjects.BoundaryStayGridItem> BoundaryStayGridItems { get; set; }
+
+        public string ErrorMessage { get; set; }
+    }
+}

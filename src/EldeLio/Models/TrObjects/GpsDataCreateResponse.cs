@@ -1,0 +1,12 @@
+using EldeLio.Models.AdminObjects;
+
+namespace EldeLio.Models.TrObjects
+{
+    /// <summary>
+    /// Result of the create call.
+    /// </summary>
+    public class GpsDataCreateResponse
+    {
+        public UpdateObjectResult Result { get; set; }
+    }
+}
