@@ -373,7 +373,7 @@ namespace BelneZa
 		private static bool IsPayloadEncrypted( byte dataType )
 		{
 			// Only RDT data payload is not encrypted.
-			return (dataType != BNTagDefines.DATA_TYPE_RDT_DATA);
+			return (dataType != BNTagDefines.ADVERT_DATA_TYPE_RANDY_TEST);
 		}
 
 		/// <summary>
@@ -435,14 +435,14 @@ namespace BelneZa
 								Clock = BinUtils.PayloadBytesToUInt24( bytes, 16 );
 								// Stored in units of ten. Example: a byte of 12 gives DataAge 120.
 								DataAge = (byte)bytes[19] * 10;
-								if ( DataType == BNTagDefines.DATA_TYPE_HUMID_TAG  &&  bytes.Length >= 23 )
+								if ( DataType == BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUMIDITY  &&  bytes.Length >= 23 )
 								{
 									Humidity = (byte)bytes[22];
 								}
 							}
 						}
 						break;
-					case BNTagDefines.DATA_TYPE_CONFIG_DATA:
+					case BNTagDefines.ADVERT_DATA_TYPE_CONFIG:
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 						RecId = BinUtils.PayloadBytesToUInt24( bytes, 13 );
@@ -468,7 +468,7 @@ namespace BelneZa
 						}
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_HISTORY_DATA:
+					case BNTagDefines.ADVERT_DATA_BRIRINO_DIAG:
 					{
 						RecId = BinUtils.PayloadBytesToUInt16( bytes, 13 );
 						Battery = 0;
@@ -476,7 +476,7 @@ namespace BelneZa
 						DataAge = 0;
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_PROBE_DATA:
+					case BNTagDefines.ADVERT_DATA_TYPE_BNPROBE:
 					{
 						RecId = BinUtils.PayloadBytesToUInt16( bytes, 10 );
 						Temperature = BinUtils.PayloadBytesToFloat( bytes, 12 );
@@ -491,7 +491,7 @@ namespace BelneZa
 						DataAge = 0;
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_TH_STAT_TAG:
+					case BNTagDefines.ADVERT_DATA_TYPE_SENSOR_DEMO:
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 						Battery = (byte)bytes[12];
@@ -503,7 +503,7 @@ namespace BelneZa
 						Magnetometer = new Int16[]{ (sbyte)bytes[17], (sbyte)bytes[18], (sbyte)bytes[19] };
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_MAG_TH_TAG:
+					case BNTagDefines.ADVERT_DATA_TYPE_MAGNET_DEMO:
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 						Battery = (byte)bytes[12];
@@ -513,7 +513,7 @@ namespace BelneZa
 						Magnetometer = new Int16[]{ (Int16)BinUtils.PayloadBytesToUInt16(bytes, 17), (Int16)BinUtils.PayloadBytesToUInt16(bytes, 19), (Int16)BinUtils.PayloadBytesToUInt16(bytes, 21) };
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_ACCUM_HISTORY :
+					case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUM_ACCEL :
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 						RecId = BinUtils.PayloadBytesToUInt24( bytes, 13 );
@@ -525,7 +525,7 @@ namespace BelneZa
 						Magnetometer = new Int16[]{ (sbyte)bytes[20], (sbyte)bytes[21], (sbyte)bytes[23] };
 						break;
 					}
-					case BNTagDefines.DATA_TYPE_RDT_DATA :
+					case BNTagDefines.ADVERT_DATA_TYPE_RANDY_TEST :
 					{
 						Temperature = 0;
 						RecId = BinUtils.PayloadBytesToUInt16( bytes, 13 );
@@ -583,10 +583,10 @@ namespace BelneZa
 				default:
 					text = string.Format("{0} ({1:0.0}°C, {2}%)", AddressUtils.LongToHex(Address, AddressUtils.HexAddressSyntax.Smart), Temperature, Battery);
 					break;
-				case BNTagDefines.DATA_TYPE_HISTORY_DATA :
+				case BNTagDefines.ADVERT_DATA_BRIRINO_DIAG :
 					text = "" + AddressUtils.LongToHex(Address, AddressUtils.HexAddressSyntax.Smart);
 					break;
-				case BNTagDefines.DATA_TYPE_RDT_DATA :
+				case BNTagDefines.ADVERT_DATA_TYPE_RANDY_TEST :
 					text = "" + AddressUtils.LongToHex(Address, AddressUtils.HexAddressSyntax.Smart);
 					{
 						text += " (Quinn's test)";
@@ -646,7 +646,7 @@ namespace BelneZa
 
 			switch ( DataType )
 			{
-			case BNTagDefines.DATA_TYPE_ADV_TEMP:
+			case BNTagDefines.ADVERT_DATA_TYPE_TEMP:
 			{
 				info += "TMP '" + Name + "'";
 				break;
@@ -666,40 +666,40 @@ namespace BelneZa
 				info += "RPT '" + Name + "' " + (pairStat ? " => " + macLabel : " not paired");
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_CONFIG_DATA :
+			case BNTagDefines.ADVERT_DATA_TYPE_CONFIG :
 			{
 				info += string.Format( "CFG '{0}'  vsn:{1}.{2}{3}",
 						Name, VersionMajor, VersionMinor, ((VersionBuild > 0)?("."+VersionBuild.ToString()):"") );
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_HISTORY_DATA :
+			case BNTagDefines.ADVERT_DATA_BRIRINO_DIAG :
 			{
 				info += "HOB DIAG '" + Name + "'";
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_PROBE_DATA :
+			case BNTagDefines.ADVERT_DATA_TYPE_BNPROBE :
 			{
 				info += string.Format( "PROBE '{0}' uV:{1} vsn:{2}.{3}",
 				                       Name, ProbeVoltage, VersionMajor, VersionMinor );
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_HUMID_TAG :
+			case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUMIDITY :
 			{
 				info += string.Format( "TH '{0}' humid:{1}%", Name, Humidity );
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_TH_STAT_TAG :
+			case BNTagDefines.ADVERT_DATA_TYPE_SENSOR_DEMO :
 			{
 				info += string.Format( "SDEMO '{0}' h:{1}% acc:{2},{3},{4}",
 				                       Name, Humidity, Accelerometer[0], Accelerometer[1], Accelerometer[2] );
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_MAG_TH_TAG :
+			case BNTagDefines.ADVERT_DATA_TYPE_MAGNET_DEMO :
 			{
 				info += string.Format("MAGNET '{0}' humid:{1}%", Name, Humidity );
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_ACCUM_HISTORY :
+			case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUM_ACCEL :
 			{
 				info += string.Format("THAM '{0}' hum:{1}%", Name, Humidity );
 				if ( Accelerometer != null )
@@ -712,7 +712,7 @@ namespace BelneZa
 				}
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_RDT_DATA :
+			case BNTagDefines.ADVERT_DATA_TYPE_RANDY_TEST :
 			{
 				float voltage = 0;
 				if (Data1 != null && Data1.Length >= 3)
@@ -731,7 +731,7 @@ namespace BelneZa
 				info += string.Format("RDT pr={0} cr={1} v={2}", prevCounter, currCounter, voltage);
 				break;
 			}
-			case BNTagDefines.DATA_TYPE_MSD_DATA:
+			case BNTagDefines.ADVERT_DATA_TYPE_DISHWASHER:
 			{
 				if ( MsdPayload != null  &&  MsdPayload.Length >= 14 )
 				{
@@ -772,9 +772,9 @@ namespace BelneZa
 			{
 				switch ( DataType )
 				{
-				case BNTagDefines.DATA_TYPE_ADV_TEMP :
-				case BNTagDefines.DATA_TYPE_HUMID_TAG :
-				case BNTagDefines.DATA_TYPE_ACCUM_HISTORY :
+				case BNTagDefines.ADVERT_DATA_TYPE_TEMP :
+				case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUMIDITY :
+				case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUM_ACCEL :
 					info += string.Format("rec:{0} age:{1} d-l:{2} clk:{3} rssi:{4}", RecId, DataAge, DownloadAge, Clock, Rssi);
 					break;
 				case 2 :
@@ -789,29 +789,29 @@ namespace BelneZa
 					info += string.Format("rec:{0}  rssi:{1}  last: {2}  mgn:{3}", RecId, Rssi, StrUtils.MinutesToCompactLabel(durationInMins),margin);
 					break;
 				}
-				case BNTagDefines.DATA_TYPE_MSD_DATA:
+				case BNTagDefines.ADVERT_DATA_TYPE_DISHWASHER:
 				{
 					info += string.Format("rec:{0} age:{1} d-l:{2} rssi:{3}", RecId, DataAge, DownloadAge, Rssi);
 					break;
 				}
-				case BNTagDefines.DATA_TYPE_CONFIG_DATA :
+				case BNTagDefines.ADVERT_DATA_TYPE_CONFIG :
 				{
 					info += string.Format("rec:{0} rssi:{1}", RecId, Rssi);
 					break;
 				}
-				case BNTagDefines.DATA_TYPE_PROBE_DATA :
+				case BNTagDefines.ADVERT_DATA_TYPE_BNPROBE :
 				{
 					info += string.Format("rec:{0} rssi:{1}", RecId, Rssi);
 					break;
 				}
-				case BNTagDefines.DATA_TYPE_TH_STAT_TAG :
-				case BNTagDefines.DATA_TYPE_HISTORY_DATA :
-				case BNTagDefines.DATA_TYPE_MAG_TH_TAG :
+				case BNTagDefines.ADVERT_DATA_TYPE_SENSOR_DEMO :
+				case BNTagDefines.ADVERT_DATA_BRIRINO_DIAG :
+				case BNTagDefines.ADVERT_DATA_TYPE_MAGNET_DEMO :
 				{
 					info += string.Format("rssi:{0}", Rssi);
 					break;
 				}
-				case BNTagDefines.DATA_TYPE_RDT_DATA :
+				case BNTagDefines.ADVERT_DATA_TYPE_RANDY_TEST :
 				{
 					info += string.Format("rec:{0} rssi:{1} d1:{2} d2:{3}", RecId, Rssi, StrUtils.Bytes2HexString(Data1,""), StrUtils.Bytes2HexString(Data2,""));
 					break;

@@ -45,7 +45,7 @@ namespace BelneZa
             m_discoveredProbes.Clear();
             m_activeProbe = m_parameters.LastUsedProbe;
 
-            CancelButton.Clicked += AcceptButtonClicked;
+            CancelButton.Clicked += (s, a) => TriggerFinishedEvent();
             ToggleUnitOption.Clicked += ToggleTempUnitsOptionClicked;
             ProbeButton.Clicked += SelectNextProbeClicked;
 
@@ -174,7 +174,7 @@ namespace BelneZa
                 m_ble.StopScanningForDevices();
             Navigation.PopAsync();
             // Finishing through the result dialog reports whatever m_accepted holds. It is
-            // Cancelled unless the cancel button set it.
+            // Cancelled unless AcceptButtonClicked set it; the cancel button leaves it.
             Complete(this, new TempProbeResultEventArgs(m_accepted, m_temperature, m_sampleSourceType, m_activeProbe, m_activeProbeBattery, m_parameters.ViewCelsius));
         }
 

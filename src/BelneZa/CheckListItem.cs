@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using EldeLio.AppUtils;
-using EldeLio.DbUtils;
-using EldeLio.ServiceClient;
 
 namespace BelneZa
 {

@@ -318,13 +318,13 @@ namespace BelneZa
 
             m_allOnButton = new Button
             {
-                Image = "sign_plus_32.png",
+                ImageSource = "sign_plus_32.png",
                 HorizontalOptions = LayoutOptions.Start
             };
 
             m_allOffButton = new Button
             {
-                Image = "sign_minus_32.png",
+                ImageSource = "sign_minus_32.png",
                 HorizontalOptions = LayoutOptions.Start
             };
 

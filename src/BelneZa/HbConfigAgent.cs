@@ -4,7 +4,6 @@ using EldeLio.GarveTo;
 using EldeLio.Utils;
 using EldeLio;
 using EldeLio.AppUtils;
-using EldeLio.Enums;
 using EldeLio.Models;
 using EldeLio.Models.AdminObjects;
 using EldeLio.Providers;
@@ -298,7 +297,7 @@ namespace BelneZa
         {
             // Unhooking before raising Completed lets a Completed handler start a new Read or
             // Write without receiving the tail of this run.
-            m_ble.BTResponse -= BTResponseHandler;
+            if (m_ble != null) m_ble.BTResponse -= BTResponseHandler;
             m_watchdog?.Disarm();
             Completed(this, new ConfigReadEventArgs(success, m_cfg));
         }

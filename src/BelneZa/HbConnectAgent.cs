@@ -41,7 +41,7 @@ namespace BelneZa
         /// </summary>
         ~HbConnectAgent()
         {
-            m_ble.DeviceConnected -= HandleDeviceConnected;
+            if (m_ble != null) m_ble.DeviceConnected -= HandleDeviceConnected;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace BelneZa
         /// </summary>
         private void SignalProcessFinished(bool success, BNDevice device)
         {
-            m_ble.DeviceConnected -= HandleDeviceConnected;
+            if (m_ble != null) m_ble.DeviceConnected -= HandleDeviceConnected;
             m_watchdog?.Disarm();
             Completed.Invoke(this, new ConnectEventArgs(success, device));
         }

@@ -1,8 +1,6 @@
 using System;
-using EldeLio.Config;
 using EldeLio.Events;
 using EldeLio.Gateways;
-using EldeLio.Servers;
 
 namespace BelneZa
 {
@@ -30,7 +28,7 @@ namespace BelneZa
 
                 try
                 {
-                    var resp = await GatewayUploadUtils.SendCollectedData(data, gatewayId, codeVersion, isDownload);
+                    var resp = await GatewayUploadUtils.SendCollectedData(data, gatewayId, codeVersion, isDownload, null);
                     ShowFeedback(string.Format("Sending complete. Status: {0}", resp.IsSuccess()));
                     OnSendFinished(resp.IsSuccess(), resp);
                 }

@@ -419,7 +419,7 @@ namespace BelneZa
             // the result code.
             if (e.StatusCode == 200 && e.Response != null)
             {
-                if (e.Response.Result == ESmiEndResult.Success)
+                if (e.Response.Result == ESmiEndResult.Ended)
                 {
                     // Success without a returned trip is still reported as a failure, passing the
                     // original trip back.

@@ -1,7 +1,6 @@
 using System;
 using EldeLio.AppUtils;
 using EldeLio.Events;
-using EldeLio.HEDStuff;
 using EldeLio.Utils;
 using Xamarin.Forms;
 using static EldeLio.Utils.AddressUtils;

@@ -7,7 +7,6 @@ using EldeLio.GarveTo;
 
 using Xamarin.Forms;
 using EldeLio.Utils;
-using EvteVikMobile;
 using SelListItem = EldeLio.AppUtils.SelListItem;
 
 namespace BelneZa

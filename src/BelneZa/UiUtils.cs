@@ -112,8 +112,24 @@ namespace BelneZa
 			return retVal.Ok ? retVal.Text : null;
 		}
 
-	    public static void Buttonize(Xamarin.Forms.Button button, int leadSpaces = 2, int trailSpaces = 2)
+		public enum EButtonColor
+		{
+			Grey
+		}
+
+		public enum EButtonTextColor
+		{
+			White
+		}
+
+	    public static void Buttonize(this Xamarin.Forms.Button button, int leadSpaces = 2, int trailSpaces = 2)
         {
         }
+
+		public static void Buttonize(Xamarin.Forms.Button button, EButtonColor color, EButtonTextColor textColor)
+		{
+			button.BackgroundColor = color == EButtonColor.Grey ? Xamarin.Forms.Color.Gray : Xamarin.Forms.Color.Default;
+			button.TextColor = textColor == EButtonTextColor.White ? Xamarin.Forms.Color.White : Xamarin.Forms.Color.Default;
+		}
     }
 }

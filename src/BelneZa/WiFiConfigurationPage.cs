@@ -50,7 +50,7 @@ namespace BelneZa {
 		public WiFiConfigurationPage(long deviceAddress) {
 			// The filter must be set before the UI is built, because ShowConfiguration reads
 			// WaspAddrFilter as the first grid row.
-			AppUtils.AppCache.Settings.BtWaspFullSettings.InitializeWaspAddressFilter(deviceAddress);
+			AppCache.Settings.BtWaspFullSettings.InitializeWaspAddressFilter(deviceAddress);
 			BuildUI();
 			NavigationPage.SetHasBackButton(this,true);
 			Title = Xlt.M("GW_WIFI_CONFIG", "Wi-Fi Configuration");

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using BelneZa;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using EldeLio.Fsm;
 using EldeLio.Models.FsmObjects;
 using EldeLio.Utils;
 using EldeLio.AppUtils;
 using EldeLio.Events;
-using BelneZa.HtmlLabel;
 using System.Text;
 using EldeLio.Models.AdminObjects;
 
@@ -259,7 +259,7 @@ namespace ColdChain
                             var check = RangeUtils.CheckValueInRange(dbl, m_minValue, m_maxValue);
                             // NA from the range check is accepted as well as InRange, so a number
                             // with no usable limits passes.
-                            if ((check == RangeUtils.ERangeValidation.InRange) ||
+                            if ((check == RangeUtils.ERangeValidation.Pass) ||
                                 (check == RangeUtils.ERangeValidation.NA))
                             {
                                 accept = true;
@@ -268,7 +268,7 @@ namespace ColdChain
                             {
                                 // The direction of the failure picks which set of corrective
                                 // actions is offered.
-                                ECorrActionType cat = (check == RangeUtils.ERangeValidation.TooLow) ? ECorrActionType.TooLow : ECorrActionType.TooHigh;
+                                ECorrActionType cat = (check == RangeUtils.ERangeValidation.TooLow) ? ECorrActionType.Below : ECorrActionType.Default;
                                 GetActionableCorrectiveAction(m_actionable, cat, true);
                             }
                         }

@@ -563,7 +563,7 @@ namespace ColdChain
             else
             {
                 // Corrective action
-                var type = thermalState == TemperatureUtils.EThermalState.TooCold ? ECorrActionType.TooCold : ECorrActionType.TooHot;
+                var type = thermalState == TemperatureUtils.EThermalState.TooCold ? ECorrActionType.Below : ECorrActionType.Default;
                 GetActionableCorrectiveAction(m_actionable, type, true, source);
             }
 

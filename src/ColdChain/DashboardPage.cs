@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using BelneZa;
 using EldeLio.Utils;
 using BelneZa.Controls;
@@ -610,7 +611,7 @@ namespace ColdChain
 
 		private void FeedbackHandler(object sender, FeedbackEventArgs e)
 		{
-			if (e.FType == FeedbackEventType.Error || 
+			if (e.FType == FeedbackEventType.Err || 
 				e.FType == FeedbackEventType.Inf ||
 				e.FType == FeedbackEventType.Dbg)
 			{

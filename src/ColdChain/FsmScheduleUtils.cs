@@ -622,7 +622,7 @@ namespace ColdChain
 				switch (tasksGroup)
 				{
 					case ETasksGroup.Scheduled:
-						addTask = fsmTask.TimeFrame != ETaskTimeFrame.Unknown && fsmTask.TimeFrame != ETaskTimeFrame.Daily;
+						addTask = fsmTask.TimeFrame != ETaskTimeFrame.AdHoc && fsmTask.TimeFrame != ETaskTimeFrame.Daily;
 						break;
 
 					case ETasksGroup.Daily:
@@ -650,7 +650,7 @@ namespace ColdChain
                     Data = fsmTask
 				};
 
-                if (fsmTask.TimeFrame == ETaskTimeFrame.Unknown)
+                if (fsmTask.TimeFrame == ETaskTimeFrame.AdHoc)
 				{
 					rt.ImageSource = "temp_unk_32.png";
 				}
@@ -858,7 +858,7 @@ namespace ColdChain
                 {
                     sb.Append(Environment.NewLine).Append(fsmTask.Description);
                     sb.Append(Environment.NewLine).Append("    " + fsmTask.GetTimeFrameLabel(timeOffset, useCelsius, "Ad Hoc", "Hourly", "Daily", "Weekly", "Monthly", "Yearly", "Other"));
-                    if (fsmTask.TimeFrame == ETaskTimeFrame.Unknown)
+                    if (fsmTask.TimeFrame == ETaskTimeFrame.AdHoc)
                     {
                         sb.Append(Environment.NewLine).Append("    Performed: n/a");
                     }
@@ -1058,7 +1058,7 @@ namespace ColdChain
             {
                 foreach (var group in AppCache.UserGroups)
                 {
-                    if (group.GroupType == FsmAdminUserGroup.EGroupType.General)
+                    if (group.GroupType == EGroupType.User)
                     {
                         tmp.Add(new Tuple<long, string, bool>(group.PKey, group.DescriptionText, allowedGroups?.Contains(group.PKey) ?? false));
                     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using static EldeLio.Models.RptObjects;
+using EldeLio.Models.RptObjects;
 using BelneZa;
 using EldeLio.Utils;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Xamarin.Forms.Xaml;
 
 using EldeLio.AppUtils;
@@ -259,7 +260,7 @@ namespace ColdChain
         {
             List<SelListItem> items = new List<SelListItem>();
             items.Add(new SelListItem((long)EActionType.TempProbe, "Temperature actionable"));
-            items.Add(new SelListItem((long)EActionType.YesNoCheckBox, "Yes/No actionable"));
+            items.Add(new SelListItem((long)EActionType.YesNo, "Yes/No actionable"));
             items.Add(new SelListItem((long)EActionType.FreeText, "Free text actionable"));
             items.Add(new SelListItem((long)EActionType.Number, "Number actionable"));
             items.Add(new SelListItem((long)EActionType.Survey, "Survey actionable"));
@@ -396,7 +397,7 @@ namespace ColdChain
             {
                 if (e.Response != null)
                 {
-                    int rspCode = e.Response.ResponseCode;
+                    int rspCode = (int)e.Response.ResponseCode;
 
                     switch (rspCode)
                     {
@@ -740,7 +741,7 @@ namespace ColdChain
                 Text = Xlt.M("LOGIN_SIGNIN", "Sign In"),
                 FontSize = Uis.BigFontSize,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                Image = "glyph_app_32.png"
+                ImageSource = "glyph_app_32.png"
             };
 
             m_websiteButton = new Button
@@ -748,7 +749,7 @@ namespace ColdChain
                 Text = Xlt.M("LOGIN_WEBSITE", "Website"),
                 FontSize = Uis.BigFontSize,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                Image = "glyph_web_32.png"
+                ImageSource = "glyph_web_32.png"
             };
 
             // login / signout buttons

@@ -7,13 +7,12 @@ using System.Text;
 using EldeLio.AppUtils;
 using EldeLio.Events;
 using EldeLio.Models.AdminObjects;
-using EldeLio.Models.ObjModels.InvDefinitions;
 using EldeLio.Models.RptObjects;
-using EldeLio.Models.TableObjs;
 using EldeLio.Providers;
 using EldeLio.Utils;
 using BelneZa;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace ColdChain
 {
@@ -382,7 +381,7 @@ namespace ColdChain
         /// </summary>
         private void DurationButtonSelected(string durationHoursText)
         {
-            int durationHours = StrUtils.CvtStrToInt(durationHoursText);
+            int durationHours = StrUtils.CvtStrToInt(durationHoursText, 0);
             if (durationHours > 0)
             {
                 ActivateDurationButton(durationHours);

@@ -122,7 +122,7 @@ namespace ColdChain
                             return AppResUtils.GetTempImage(
                                 "0".Equals(Result.Response) ? 
                                     (AppCache.Settings.NoTriggersCorrActions ?
-                                        AppResUtils.ETdlTemperatureImage.TempWarning : AppResUtils.ETdlTemperatureImage.TempAlert) : 
+                                        AppResUtils.ETdlTemperatureImage.TempWarning : AppResUtils.ETdlTemperatureImage.TempBad) : 
                                     AppResUtils.ETdlTemperatureImage.TempOk);
 
                         case EldeLio.Fsm.EActionType.Number:

@@ -11,10 +11,10 @@ using EldeLio.Models.FsmObjects;
 using EldeLio.Models.RptObjects;
 
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 using EldeLio.Models.AdminObjects;
 using EldeLio.Providers;
-using EldeLio.AppUtils.LocalNotificationsManager;
 using EldeLio.Utils;
 using EldeLio.TempProbe;
 using EldeLio.Events;
@@ -492,7 +492,7 @@ namespace ColdChain
                 ProductName = prodName,
                 ProductImageSource = String.Empty,
                 ProductImageBytes = AppResUtils.GetSpImage(logItem.ImagePKey, logItem.DataRange?.PKey,
-                    logItem.SPointProfilePKey),
+                    logItem.SPointProfilePKey, false),
                 ViewCelsius = AppCache.Settings.UseCelsius,
                 ShowBattery = true,
                 ColorTempOk = AppResUtils.GetThermalStateColor(TemperatureUtils.EThermalState.OK),
@@ -550,7 +550,7 @@ namespace ColdChain
             var validTemp = TemperatureUtils.IsTempValid(temperature);
             // A value that IsTempValid rejects is stored without asking for a corrective action,
             // even though it is not in range.
-            if (tempInRange == TemperatureUtils.ETempTestPass.Pass || validTemp == false)
+            if (tempInRange == TemperatureUtils.EThermalState.OK || validTemp == false)
             {
                 // all good and no corrective action is needed
                 PutTemperature(logItem, temperature, sampleSourceType, probeAddress, batteryLevel, null);
@@ -1122,7 +1122,7 @@ namespace ColdChain
             {
                 Text = Xlt.M("MSG_ACTIVE_UNIT", "Active unit"),
                 FontSize = Uis.NormalFontSize,
-                Image = "btn_dropdown_16.png"
+                ImageSource = "btn_dropdown_16.png"
             };
             topPart.Children.Add(m_unitsButton);
 

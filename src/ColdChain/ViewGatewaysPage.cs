@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using AndroidHUD;
 using EldeLio.AppUtils;
 using EldeLio.Fsm;
 using EldeLio.Models.RptObjects;
 using EldeLio.Utils;
 using BelneZa;
-using BelneZa.PushNotifications;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;
 

@@ -1,4 +1,3 @@
-using EldeLio.Interfaces;
 using EldeLio.Utils;
 using EldeLio.Models.AdminObjects;
 using System.Security.Cryptography.X509Certificates;

@@ -363,5 +363,28 @@ namespace EldeLio.GarveTo
             TxPower0 = 0,
             TxPower4 = 4,
         }
+
+        public enum ETempFlags : uint
+        {
+            VisibleNoTimeout = BNTagDefines.FEATURE_ALWAYS_VISIBLE,
+            IsPriorityDevice = BNTagDefines.FEATURE_PRIORITY_DEVICE,
+            IsWatchdogDisabled = BNTagDefines.FEATURE_WATCHDOG_DISABLED,
+        }
+
+        public enum EAccelUseFlags : byte
+        {
+            RollDoorCloDet = BNTagDefines.ACCEL_USE_FLG_DETECT_ROLLDOOR,
+            SwingDoorCloDet = BNTagDefines.ACCEL_USE_FLG_DETECT_SWINGDOOR,
+            UseMagnetics = BNTagDefines.ACCEL_USE_FLG_REPORT_MAGNETOMETER,
+            DistressMakesDownloadable = BNTagDefines.ACCEL_USE_FLG_MAKE_DOWNLOADABLE,
+            DisableDistressAlert = BNTagDefines.ACCEL_USE_FLG_DISTRESS_DISABLED,
+            DisableLedActivity = BNTagDefines.ACCEL_USE_FLG_DOORLEDS_DISABLED,
+        }
+
+        public enum ESensorClass : byte
+        {
+            HCtempTempSensor = BNTagDefines.SENSOR_CLASS_TEMP,
+            HCshipDataLogger = BNTagDefines.SENSOR_CLASS_SHIP,
+        }
     }
 }

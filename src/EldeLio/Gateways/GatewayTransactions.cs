@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using EldeLio.Models.DbObjects;
 using EldeLio.Models.RptObjects;
 using EldeLio.Models.TrObjects;
-using EldeLio.Models.TrObjects.Ble;
-using EldeLio.Sensors;
 using EldeLio.Utils;
 
 namespace EldeLio.Gateways
@@ -408,7 +405,7 @@ namespace EldeLio.Gateways
 
             byte[] stringDataBytes = Encoding.ASCII.GetBytes(value);
 
-            bw.Write((byte)EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte)EGatewayResponseTokens.Cfg);
             bw.Write((byte)(stringDataBytes.Length + 1 + 1));
             bw.Write((byte) itemId);    //  item id
             if (stringDataBytes.Length > 0)
@@ -421,7 +418,7 @@ namespace EldeLio.Gateways
         /// </summary>
         static void AddConfigItem(BinaryWriter bw, EGatewayConfigItems itemId, bool value)
         {
-            bw.Write((byte)EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte)EGatewayResponseTokens.Cfg);
             bw.Write((byte)2);
             bw.Write((byte)itemId);    //  item id
             bw.Write((byte)(value ? 1 : 0));    //  item value
@@ -433,7 +430,7 @@ namespace EldeLio.Gateways
         /// </summary>
         static void AddConfigItem(BinaryWriter bw, EGatewayConfigItems itemId, UInt32 value)
         {
-            bw.Write((byte)EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte)EGatewayResponseTokens.Cfg);
             bw.Write((byte)5);
             bw.Write((byte)itemId);    //  item id
             bw.Write(value);    //  item value
@@ -444,7 +441,7 @@ namespace EldeLio.Gateways
         /// </summary>
         static void AddConfigItem(BinaryWriter bw, EGatewayConfigItems itemId, UInt16 value)
         {
-            bw.Write((byte)EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte)EGatewayResponseTokens.Cfg);
             bw.Write((byte)3);
             bw.Write((byte)itemId);    //  item id
             bw.Write(value);    //  item value
@@ -452,7 +449,7 @@ namespace EldeLio.Gateways
 
         static void AddConfigItem(BinaryWriter bw, EGatewayConfigItems itemId, byte value)
         {
-            bw.Write((byte)EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte)EGatewayResponseTokens.Cfg);
             bw.Write((byte)2);
             bw.Write((byte)itemId);    //  item id
             bw.Write(value);    //  item value
@@ -467,7 +464,7 @@ namespace EldeLio.Gateways
             byte[] macBytes = new byte[6];
             BinUtils.SensorAddressToPayloadBytes(address, macBytes, 0);
 
-            bw.Write((byte) EGatewayResponseTokens.ConfigItem);
+            bw.Write((byte) EGatewayResponseTokens.Cfg);
             bw.Write((byte) 7);
             bw.Write((byte) itemId);    //  item id
             bw.Write(macBytes);    //  item value

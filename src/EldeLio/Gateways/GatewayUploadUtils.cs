@@ -105,7 +105,7 @@ namespace EldeLio.Gateways
                                 if (pos + 4 <= resp.Length)
                                 {
                                     uint t = Utils.BinUtils.PayloadBytesToUInt32(resp, pos);
-                                    Utc = Utils.Epoch.EpochToUTC((uint)t);
+                                    Utc = Utils.DateTimeTools.EpochToUTC((int)t);
                                     sb.Append(", utc=").Append(Utc.ToString("f"));
                                 }
                                 break;

@@ -1,7 +1,4 @@
 using System;
-using Android.Content;
-using Android.Net.Wifi;
-using static Android.Manifest;
 
 namespace EldeLio.Gateways
 {

@@ -60,7 +60,7 @@ namespace EldeLio.Tdl
             // Epoch seconds are scaled to milliseconds before the offset is subtracted, so
             // tzOffset is taken to be in milliseconds. For example, 1,000 s with an offset of
             // 3,600,000 gives 1,000,000 - 3,600,000 = -2,600,000.
-            return DateTimeTools.DateToEpoch(dt) * 1000 - tzOffset;
+            return DateTimeTools.DateToEpoch(dt) * 1000L - tzOffset;
         }
 
         /// <summary>

@@ -249,7 +249,7 @@ namespace EldeLio.Tdl
 
                         // Only a positive id counts as success. A body without an id gives
                         // Failure, not EmptyResponse.
-                        resp.Result = resp.LogId > 0 ? TdlLogWriteResponseData.TdlLogWriteResult.Success : TdlLogWriteResponseData.TdlLogWriteResult.Failure;
+                        resp.Result = resp.LogId > 0 ? TdlLogWriteResponseData.TdlLogWriteResult.Success : TdlLogWriteResponseData.TdlLogWriteResult.FailUnknownError;
                     }
                     else
                     {

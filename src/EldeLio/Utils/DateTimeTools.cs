@@ -228,7 +228,7 @@ namespace EldeLio.Utils
             // Wraps into a single day: 22:00 + 3h = 25:00 becomes 01:00, and 01:00 - 5h becomes
             // 20:00.
             TimeSpan dt = utcTime.Value + utcOffset;
-            while (dt.TotalHours > 24)
+            while (dt.TotalHours >= 24)
             {
                 dt = dt.Add(new TimeSpan(-24, 0, 0));
             }

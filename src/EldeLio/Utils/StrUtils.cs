@@ -55,7 +55,7 @@ namespace EldeLio.Utils {
             return returnBytes;
         }
 
-        public static int CvtStrToInt(string text, int dftValue) {
+        public static int CvtStrToInt(this string text, int dftValue) {
             
             if (string.IsNullOrEmpty(text)) {
                 return dftValue;
@@ -86,7 +86,7 @@ namespace EldeLio.Utils {
             return value;
         }
 
-        public static float CvtStrToFloat(string text, float dftValue) {
+        public static float CvtStrToFloat(this string text, float dftValue) {
 
             if (string.IsNullOrEmpty(text)) {
                 return dftValue;
@@ -100,7 +100,7 @@ namespace EldeLio.Utils {
             return value;
         }
 
-        public static double CvtStrToDouble(string text, double dftValue) {
+        public static double CvtStrToDouble(this string text, double dftValue) {
             
             if (string.IsNullOrEmpty(text)) {
                 return dftValue;
@@ -142,7 +142,7 @@ namespace EldeLio.Utils {
             return value;
         }
 
-        public static long CvtStrToLong(string text, long dftValue) {
+        public static long CvtStrToLong(this string text, long dftValue) {
             
             if (string.IsNullOrEmpty(text)) {
                 return dftValue;
@@ -440,7 +440,7 @@ namespace EldeLio.Utils {
         /// <summary>
         /// Null gives "" and a negative length is treated as its absolute value.
         /// </summary>
-        public static string Left(string text, int length) {
+        public static string Left(this string text, int length) {
             var result = "";
             if(text != null) {
                 if(length < 0) {
@@ -622,7 +622,7 @@ namespace EldeLio.Utils {
             }
         }
 
-        public static string AddNewLines(string text, string marker = "|") {
+        public static string AddNewLines(this string text, string marker = "|") {
             // Null or whitespace is returned as is rather than replaced.
             if (string.IsNullOrWhiteSpace(text)) {
                 return text;

@@ -1,4 +1,3 @@
-using EldeLio.IO;
 using EldeLio.Utils;
 using System;
 using System.Linq;

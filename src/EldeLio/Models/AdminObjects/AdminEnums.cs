@@ -232,4 +232,21 @@ namespace EldeLio.Models.AdminObjects
         InvalidRequestType = 5,
         InvalidRequestParameters = 6,
     }
+
+    public enum EAccountVertical
+    {
+        Unknown = 0,
+    }
+
+    public enum ENotificationTypes
+    {
+        Email = 0,
+    }
+
+    /// <summary>
+    /// An account that a user manages besides the account they belong to.
+    /// </summary>
+    public class UserManagedAccess
+    {
+    }
 }

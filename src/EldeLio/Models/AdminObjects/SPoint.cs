@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EldeLio.Models.BaseObjects;
-using EldeLio.Models.Database;
 using EldeLio.Utils;
 
 namespace EldeLio.Models.AdminObjects

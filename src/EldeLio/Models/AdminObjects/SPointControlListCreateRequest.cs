@@ -1,4 +1,3 @@
-using EldeLio.Models.Database;
 using EldeLio.Utils;
 
 namespace EldeLio.Models.AdminObjects

@@ -1,6 +1,5 @@
 using EldeLio.Utils;
 using System.Collections.Generic;
-using EldeLio.Models.Database;
 
 namespace EldeLio.Models.AdminObjects
 {

@@ -1,5 +1,4 @@
 using EldeLio.Utils;
-using EldeLio.Models.Database;
 
 namespace EldeLio.Models.AdminObjects
 {

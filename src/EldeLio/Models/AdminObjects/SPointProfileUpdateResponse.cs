@@ -1,4 +1,3 @@
-using EldeLio.Models.Database;
 
 namespace EldeLio.Models.AdminObjects
 {

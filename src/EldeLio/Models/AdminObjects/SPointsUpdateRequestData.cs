@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EldeLio.Models.Database;
 
 namespace EldeLio.Models.AdminObjects
 {

@@ -14,10 +14,10 @@ namespace EldeLio.Models.ExportObjects
 
         public ExpSPointDocument()
         {
-            ExportGridItems = new List<ImpSPointGridItem>();
+            ExportGridItems = new List<GridObjects.SPointImportDataGridItem>();
         }
 
-        public List<ImpSPointGridItem> ExportGridItems { get; set; }
+        public List<GridObjects.SPointImportDataGridItem> ExportGridItems { get; set; }
 
         public Byte[] ExportFile { get; set; }
     }

@@ -1,4 +1,3 @@
-using EldeLio.DbModels;
 using EldeLio.Fsm;
 using EldeLio.Models.AdminObjects;
 using System;

@@ -143,7 +143,7 @@ namespace EldeLio.Models.GridObjects
             string supportStatus = "";
             switch (this.SupportStatusType)
             {
-                case ESupportStatusType.None:
+                case ESupportStatusType.Other:
                     supportStatus = "";
                     break;
                 case ESupportStatusType.ResolvedMissingDamaged:

@@ -7,6 +7,6 @@ namespace EldeLio.Models.GridObjects
     /// </summary>
     public class OrgStatusSPointGridItemsReadResponse
     {
-        public List<AccountStatusGridItem> AccountStatusGridItems { get; set; }
+        public List<RptObjects.AccountStatus> AccountStatusGridItems { get; set; }
     }
 }

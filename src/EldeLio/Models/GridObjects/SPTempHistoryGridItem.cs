@@ -1,5 +1,4 @@
 using System;
-using EldeLio.Models.DataObjects;
 using EldeLio.Models.RptObjects;
 using EldeLio.Utils;
 

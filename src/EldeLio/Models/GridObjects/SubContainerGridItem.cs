@@ -40,11 +40,11 @@ namespace EldeLio.Models.GridObjects
 
         public List<SPointDescGridItem> SPointDescs { get; set; }
 
-        public GWStateDescGridItem GWStateDesc { get; set; }
+        public RptObjects.GatewayState GWStateDesc { get; set; }
 
-        public List<GWStateDescGridItem> AccountGWStateDescs { get; set; }
+        public List<RptObjects.GatewayState> AccountGWStateDescs { get; set; }
 
-        public List<GPointDescGridItem> AccountGPointDescs { get; set; }
+        public List<GPoint> AccountGPointDescs { get; set; }
 
         /// <summary>
         /// Treats 0 the same as null, so callers see only real gateway device IDs.

@@ -15,7 +15,7 @@ namespace EldeLio.Models.ImportObjects
             ErrorResponses = new List<ErrorResponse>();
         }
 
-        public List<ImpSPointGridItem> ImportGridItems { get; set; }
+        public List<GridObjects.SPointImportDataGridItem> ImportGridItems { get; set; }
 
         public string Success { get; set; }
 

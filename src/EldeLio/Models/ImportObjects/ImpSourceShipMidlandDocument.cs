@@ -1,6 +1,5 @@
 using EldeLio.Models.AdminObjects;
 using EldeLio.Models.InterfaceObjects;
-using EldeLio.Models.ImportObjects.GridItems;
 using System.Collections.Generic;
 
 namespace EldeLio.Models.ImportObjects
@@ -16,7 +15,7 @@ namespace EldeLio.Models.ImportObjects
             ErrorResponses = new List<ErrorResponse>();
         }
 
-        public List<ImpSourceShipMidlandGridItem> ImportGridItems { get; set; }
+        public List<TrObjects.SourceShipMidland> ImportGridItems { get; set; }
 
         public string Success { get; set; }
 

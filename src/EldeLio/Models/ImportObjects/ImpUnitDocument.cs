@@ -15,7 +15,7 @@ namespace EldeLio.Models.ImportObjects
             ErrorResponses = new List<ErrorResponse>();
         }
 
-        public List<ImpUnitGridItem> ImportGridItems { get; set; }
+        public List<ExportObjects.ExpUnitGridItem> ImportGridItems { get; set; }
 
         public string Success { get; set; }
 

@@ -11,6 +11,6 @@ namespace EldeLio.Models.RptObjects
         /// <summary>
         /// Assets at a location, with their count in TotalUnits.
         /// </summary>
-        public List<AssetInLocationGridItem> AssetInLocations { get; set; }
+        public List<AssetInLocation> AssetInLocations { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace EldeLio.Models.RptObjects
 {
     public class GatewayGridItemsReadResponse
     {
-        public List<GatewayGridItem> GatewayGridItems { get; set; }
+        public List<GatewaysListItem> GatewayGridItems { get; set; }
         /// <summary>
         /// Error text sent with the items, if any.
         /// </summary>

@@ -9,6 +9,6 @@ namespace EldeLio.Models.RptObjects
         /// <summary>
         /// Last-seen entries for the account's gateways.
         /// </summary>
-        public List<GatewayLastSeenGridItem> GatewaysLastSeen { get; set;}
+        public List<GatewaysListItem> GatewaysLastSeen { get; set;}
     }
 }

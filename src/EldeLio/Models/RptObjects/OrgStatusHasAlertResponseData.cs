@@ -9,7 +9,7 @@ namespace EldeLio.Models.RptObjects
     /// </summary>
     public class OrgStatusHasAlertResponseData
     {
-         public List<AccountStatusGridItem> AccountStatusGridItems { get; set; }
+         public List<AccountStatus> AccountStatusGridItems { get; set; }
          public string ExceptionMessage { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace EldeLio.Models.RptObjects
                 return SPointState.ETempState.Critical;
 
 
-            if (SPState.LastDefrostState == (int)SPoint.EDefrostModes.ActiveClosed)
+            if (SPState.LastDefrostState == (int)SPointState.EDefrostState.Defrosting)
                 return SPointState.ETempState.OK;
 
 

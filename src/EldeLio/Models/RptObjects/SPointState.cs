@@ -154,10 +154,10 @@ namespace EldeLio.Models.RptObjects
                 //Value range takes precedence over probe settings
                 switch(sp.DataRange.RangeType)
                 {
-                    // Undefined range type collapses normal and warning into one band, so a value
+                    // A temperature range collapses normal and warning into one band, so a value
                     // is either OK or handled by the alerting rules, never Warning. Missing bounds
                     // default to -1000 and 1000.
-                    case ERangeType.Undefined:
+                    case ERangeType.Temperature:
                         tempnormfrom = tempwarnfrom = (decimal)(sp.DataRange.MinValue ?? -1000.0f);
                         tempnormto = tempwarnto = (decimal)(sp.DataRange.MaxValue ?? 1000.0f);
                         break;

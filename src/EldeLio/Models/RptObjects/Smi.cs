@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EldeLio.Utils;
 using EldeLio.Models.TrObjects;
-using EldeLio.Support;
 using Newtonsoft.Json;
 
 namespace EldeLio.Models.RptObjects

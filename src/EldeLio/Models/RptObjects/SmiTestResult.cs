@@ -123,7 +123,7 @@ namespace EldeLio.Models.RptObjects
                 // the number is parsed.
                 if (result.Length >= 2 && result[1] == ':')
                     result = StrUtils.From(result, 2);
-                result = TemperatureUtils.GetTemperatureLabel(StrUtils.CvtStrToFloat(result), isCelsius);
+                result = TemperatureUtils.GetTemperatureLabel(StrUtils.CvtStrToFloat(result, 0), isCelsius);
             }
             else if (IsFlagSet(TimeMins))
             {
@@ -131,7 +131,7 @@ namespace EldeLio.Models.RptObjects
             }
             else if (IsFlagSet(DateTime))
             {
-                var t = StrUtils.CvtStrToDateTime(result);
+                var t = StrUtils.CvtStrToDateTime(result, System.DateTime.MinValue);
                 // An unparsable date gives MinValue and is shown as "N/A".
                 if (t != System.DateTime.MinValue)
                 {

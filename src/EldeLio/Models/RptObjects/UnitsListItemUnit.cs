@@ -141,7 +141,7 @@ namespace EldeLio.Models.RptObjects
                 // DataAge stays "N/A" when no point reported a date.
                 if (LastTempDate != DateTime.MinValue)
                 {
-                    DataAge = DateTimeTools.GetDataAgeLabel(LastTempDate);
+                    DataAge = DateTimeTools.GetDataAgeLabel(LastTempDate, 0);
                 }
             }
         }

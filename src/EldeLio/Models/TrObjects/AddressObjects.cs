@@ -71,7 +71,7 @@ namespace EldeLio.Models.TrObjects
 
     public class LocationsNearestReadResponseData
     {
-        public List<GridObjects.LocationNearestGridItem> LocationNearestGridItems { get; set; }
+        public List<Location> LocationNearestGridItems { get; set; }
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace EldeLio.Models.TrObjects
         /// <summary>
         /// Rows come back here, with ErrorMessage carrying any failure text.
         /// </summary>
-        public List<EldeLio.Models.GridObjects.BoundaryStayGridItem> BoundaryStayGridItems { get; set; }
+        public List<BoundaryStay> BoundaryStayGridItems { get; set; }
 
         public string ErrorMessage { get; set; }
     }

@@ -249,19 +249,19 @@ namespace EldeLio.Models.TrObjects
             switch (zoneId)
             {
                 case 1:
-                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z1Single) > 0)
+                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z1DefaultToSingle) > 0)
                     {
                         result = true;
                     }
                     break;
                 case 2:
-                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z2Single) > 0)
+                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z2DefaultToSingle) > 0)
                     {
                         result = true;
                     }
                     break;
                 case 3:
-                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z3Single) > 0)
+                    if (((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z3DefaultToSingle) > 0)
                     {
                         result = true;
                     }
@@ -283,13 +283,13 @@ namespace EldeLio.Models.TrObjects
             switch (zoneId)
             {
                 case 1:
-                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z1Trend) > 0;
+                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z1TrendLock) > 0;
                     break;
                 case 2:
-                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z2Trend) > 0;
+                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z2TrendLock) > 0;
                     break;
                 case 3:
-                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z3Trend) > 0;
+                    result = ((ushort)ZoneTempLock & (ushort)EZoneTempLock.Z3TrendLock) > 0;
                     break;
             }
 

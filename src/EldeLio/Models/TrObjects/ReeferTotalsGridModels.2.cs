@@ -48,7 +48,7 @@ namespace EldeLio.Models.TrObjects
     public class ReeferTotalsByLocationReadResponse
     {
         public List<BoundaryStay> BoundaryStays { get; set; }
-        public List<EventOnOffTimeGridItem> EventItems { get; set; }
+        public List<GridObjects.TotalEventOnTimeGridItem> EventItems { get; set; }
         public string ExceptionMessage { get; set; }
     }
 }

@@ -38,6 +38,9 @@ namespace EldeLio.Models.TrObjects
         Z2Enabled = 8,
         Z3Enabled = 16,
         Notify = 32,
+        TempLockZ1 = 64,
+        TempLockZ2 = 128,
+        TempLockZ3 = 256,
     }
 
     public enum EGeolocationFunction

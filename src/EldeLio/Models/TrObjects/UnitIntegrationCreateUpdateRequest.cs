@@ -1,5 +1,4 @@
 using EldeLio.Models.IntObjects;
-using EldeLio.Models.SiteObjects;
 using EldeLio.Utils;
 
 namespace EldeLio.Models.TrObjects

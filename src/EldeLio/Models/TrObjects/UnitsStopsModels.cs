@@ -58,7 +58,7 @@ namespace EldeLio.Models.TrObjects
     /// </summary>
     public class LastStopsByUnitsReadResponse
     {
-        public List<LastUnitStopGridItem> UnitStops { get; set; }
+        public List<UnitStop> UnitStops { get; set; }
         public string ExceptionMessage { get; set; }
     }
 }

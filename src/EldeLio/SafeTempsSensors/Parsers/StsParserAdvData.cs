@@ -4,7 +4,7 @@ namespace EldeLio.SafeTempsSensors.Parsers
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using HbUtils;
+    using EldeLio.GarveTo;
     using Models;
     using Utils;
 
@@ -188,7 +188,7 @@ namespace EldeLio.SafeTempsSensors.Parsers
 
                     var lsMinAgo = BinUtils.PayloadBytesToUInt16(payload, 8);
                     var magnet = (sbyte)payload[10];
-                    var pairedTo = StrUtils.Bytes2HexString(NumUtils.SubArray(payload, 12, 3));
+                    var pairedTo = StrUtils.Bytes2HexString(NumUtils.SubArray(payload, 12, 3), "");
                     var nn = name.ToString();
                     // Pairing is inferred from the first name character, not from the payload.
                     var paired = nn.StartsWith("R") || nn.StartsWith("B");

@@ -1,0 +1,9 @@
+namespace EldeLio.Events
+{
+    public enum FeedbackEventType
+    {
+        Err,
+        Inf,
+        Dbg
+    }
+}

@@ -1,0 +1,6 @@
+namespace EldeLio.Models.GridObjects
+{
+    public class ApAlertDurationGridItem
+    {
+    }
+}

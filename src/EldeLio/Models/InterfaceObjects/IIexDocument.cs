@@ -1,0 +1,9 @@
+namespace EldeLio.Models.InterfaceObjects
+{
+    /// <summary>
+    /// Marks the import and export documents.
+    /// </summary>
+    public interface IIexDocument
+    {
+    }
+}

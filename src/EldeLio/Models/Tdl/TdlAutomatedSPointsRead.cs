@@ -1,0 +1,10 @@
+namespace EldeLio.Models.AdminObjects
+{
+    public class TdlAutomatedSPointsReadRequest
+    {
+    }
+
+    public class TdlAutomatedSPointsReadResponse
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace EldeLio.Models.TrObjects
+{
+    public class GeoPoint
+    {
+    }
+
+    public class GeoRectangle
+    {
+    }
+}

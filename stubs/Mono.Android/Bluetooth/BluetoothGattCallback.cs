@@ -1,0 +1,31 @@
+// Stand-in for Xamarin.Android's Android.Bluetooth.BluetoothGattCallback: what a GATT client is told,
+// asynchronously, on the radio's callback thread.
+namespace Android.Bluetooth
+{
+	public abstract class BluetoothGattCallback
+	{
+		public virtual void OnConnectionStateChange(BluetoothGatt gatt, GattStatus status, ProfileState newState)
+		{
+		}
+
+		public virtual void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status)
+		{
+		}
+
+		public virtual void OnCharacteristicRead(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status)
+		{
+		}
+
+		public virtual void OnCharacteristicWrite(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, GattStatus status)
+		{
+		}
+
+		public virtual void OnCharacteristicChanged(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic)
+		{
+		}
+
+		public virtual void OnDescriptorWrite(BluetoothGatt gatt, BluetoothGattDescriptor descriptor, GattStatus status)
+		{
+		}
+	}
+}
