@@ -62,15 +62,15 @@ namespace EldeLio.Tests
 
             Assert.Equal(new long[] { 0, 0xBEE000000150, 0xBEE000000151 }, stats.Select(s => s.SensorId));
             Assert.All(stats, s => Assert.Equal((16909060u, 77L), (s.StatsId, s.GatewayId)));
-            Assert.Equal((263, 4, 3, 2), (stats[1].Discovered + stats[2].Discovered - 5 - 0, stats[1].Attempted, stats[1].Connected, stats[1].Downloaded));
+            Assert.Equal((5, 4, 3, 2), (stats[1].Discovered, stats[1].Attempted, stats[1].Connected, stats[1].Downloaded));
+            Assert.Equal((263, 6, 5, 1), (stats[2].Discovered, stats[2].Attempted, stats[2].Connected, stats[2].Downloaded));   // most significant byte first
             Assert.Equal((268, 10, 8, 3), (stats[0].Discovered, stats[0].Attempted, stats[0].Connected, stats[0].Downloaded));
 
-            var csv = new StringWriter();
             using (var sw = new StreamWriter(new MemoryStream()))
             {
                 Assert.Equal(3, GatewayStats.OutputGatewayStats(new BinaryReader(new MemoryStream(bytes)), sw, 77));
+                Assert.Equal(0, GatewayStats.OutputGatewayStats(new BinaryReader(new MemoryStream(bytes.Take(20).ToArray())), sw, 77));
             }
-            Assert.Null(GatewayStats.ProcessGatewayStats(new MemoryStream(bytes.Take(20).ToArray()), 77));
         }
 
         [Fact]

@@ -34,9 +34,9 @@ namespace EldeLio.AppUtils
         public bool IsTaskAlreadyPerformed(FsmScheduleTask task, DateTime checkDateTimeUtc, TimeSpan utcOffset)
         {
             var alreadyDone = false;
-            // The task start plus the offset, taken as a time of day and added to midnight of the
-            // check date.
-            var taskTime = task.GetLocalStart(utcOffset).Add(utcOffset);  // CALCULATE UTC TASK TIME
+            // The task's local start minus the offset (its UTC start), taken as a time of day and
+            // added to midnight of the check date.
+            var taskTime = task.GetLocalStart(utcOffset).Subtract(utcOffset);  // CALCULATE UTC TASK TIME
             var deadlineTime = new DateTime(checkDateTimeUtc.Year, checkDateTimeUtc.Month, checkDateTimeUtc.Day).Add(taskTime); // CALCULATE UTC START TIME
             foreach (var tl in TasksLog)
             {
