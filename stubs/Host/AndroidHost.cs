@@ -4,7 +4,7 @@
 // and resumed, so the application's lifecycle callbacks run and the activity loads the app.
 //   dotnet run --project stubs/Host -- --portal http://127.0.0.1:5080
 // (or COLDCHAIN_PORTAL=...; default http://127.0.0.1:5080, the portal stand-in). Commands are read
-// on stdin; the app keeps its files in the Personal folder ($HOME).
+// on stdin; the app keeps its files in the Personal folder ($XDG_DOCUMENTS_DIR, else $HOME/Documents).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -35,6 +35,9 @@ namespace ColdChain.Host
 		{
 			head = head ?? Assembly.Load("ColdChain.Droid");
 			PortalUrlBuilder.SetHost(portalUrl);
+			// Android gives each app its files folder (the Personal folder) at install; here it is
+			// $XDG_DOCUMENTS_DIR or $HOME/Documents, which .NET reports only once it exists.
+			Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 
 			var host = new AndroidHost();
 			var appType = head.GetTypes().Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null);

@@ -9,8 +9,6 @@ namespace Xamarin.Forms
 {
 	public static class Forms
 	{
-		public static bool IsInitialized { get; private set; }
-
 		/// <summary>
 		/// The main looper that Init made of the calling thread.
 		/// </summary>
@@ -27,7 +25,6 @@ namespace Xamarin.Forms
 			Device.Info = new HeadlessDeviceInfo();
 			Device.SetIdiom(TargetIdiom.Phone);
 			DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResourcesProvider>();
-			IsInitialized = true;
 		}
 	}
 }

@@ -23,8 +23,8 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>Where renderers made by LoadApplication print (the console by default).</summary>
 		public static TextWriter DefaultOutput { get; set; } = Console.Out;
 
-		/// <summary>The renderer showing the app now.</summary>
-		public static TextRenderer Current { get; private set; }
+		/// <summary>The renderer showing the app now; a new one detaches it.</summary>
+		static TextRenderer s_current;
 
 		static readonly TimeSpan SettleTime = TimeSpan.FromMilliseconds(500);
 
@@ -34,6 +34,7 @@ namespace Xamarin.Forms.Platform.Android
 		readonly object m_lock = new object();
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
 		readonly List<object> m_targets = new List<object>();
+		readonly List<string> m_targetTexts = new List<string>();
 		readonly List<ToolbarItem> m_toolbar = new List<ToolbarItem>();
 		readonly List<string> m_toasts = new List<string>();
 		Page m_shownPage;
@@ -47,8 +48,8 @@ namespace Xamarin.Forms.Platform.Android
 			m_looper = looper;
 			m_out = output;
 
-			Current?.Detach();
-			Current = this;
+			s_current?.Detach();
+			s_current = this;
 
 			MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => AddDialog(new AlertDialog(args)));
 			MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => AddDialog(new SheetDialog(args)));
@@ -68,11 +69,6 @@ namespace Xamarin.Forms.Platform.Android
 		public bool HasDialog
 		{
 			get { lock (m_lock) { return m_dialogs.Count > 0; } }
-		}
-
-		public bool IsQuitRequested
-		{
-			get { return m_quit; }
 		}
 
 		/// <summary>Whether Run echoes each command it reads (for piped input).</summary>
@@ -157,10 +153,17 @@ namespace Xamarin.Forms.Platform.Android
 					{
 						Print("> " + command);
 					}
-					var error = Execute(command);
-					if (error != null)
+					try
 					{
-						Print(error);
+						var error = Execute(command);
+						if (error != null)
+						{
+							Print(error);
+						}
+					}
+					catch (Exception e)
+					{
+						OnUnhandledException(e);
 					}
 					m_lastChange = DateTime.UtcNow;
 				}
@@ -416,6 +419,7 @@ namespace Xamarin.Forms.Platform.Android
 		public string Render()
 		{
 			m_targets.Clear();
+			m_targetTexts.Clear();
 			m_toolbar.Clear();
 			var sb = new StringBuilder();
 			var page = CurrentPage;
@@ -479,6 +483,25 @@ namespace Xamarin.Forms.Platform.Android
 		}
 
 		/// <summary>
+		/// "[N] text" for a numbered item; the text is kept for FindNumber.
+		/// </summary>
+		string Numbered(object target, string text)
+		{
+			m_targetTexts.Add(text);
+			return "[" + Number(target) + "] " + text;
+		}
+
+		/// <summary>
+		/// The number of the first item on the screen now whose text contains the given text, or 0.
+		/// </summary>
+		public int FindNumber(string text)
+		{
+			Render();
+			int index = m_targetTexts.FindIndex(t => t.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+			return index + 1;
+		}
+
+		/// <summary>
 		/// The lines an element shows. Inside list rows and tappable views (inRow) images show
 		/// by name and nothing is numbered.
 		/// </summary>
@@ -498,7 +521,7 @@ namespace Xamarin.Forms.Platform.Android
 				{
 					text = tappable is Image image ? "(" + ImageName(image.Source) + ")" : "(tap)";
 				}
-				lines.Add("[" + Number(tappable) + "] " + text);
+				lines.Add(Numbered(tappable, text));
 				return lines;
 			}
 
@@ -515,23 +538,23 @@ namespace Xamarin.Forms.Platform.Android
 				case InputView input:
 					var shown = (input as Entry)?.IsPassword == true ? new string('*', (input.Text ?? string.Empty).Length) : input.Text;
 					var field = (input.Placeholder ?? string.Empty) + ": [" + shown + "]" + (input.IsEnabled ? string.Empty : " (disabled)");
-					lines.Add(inRow ? field : "[" + Number(input) + "] " + field);
+					lines.Add(inRow ? field : Numbered(input, field));
 					break;
 
 				case Button button:
 					var buttonText = "<" + (string.IsNullOrEmpty(button.Text) ? ImageName(button.ImageSource) : button.Text.Trim()) + ">"
 						+ (button.IsEnabled ? string.Empty : " (disabled)");
-					lines.Add(inRow ? buttonText : "[" + Number(button) + "] " + buttonText);
+					lines.Add(inRow ? buttonText : Numbered(button, buttonText));
 					break;
 
 				case Switch sw:
 					var switchText = sw.IsToggled ? "[x]" : "[ ]";
-					lines.Add(inRow ? switchText : "[" + Number(sw) + "] " + switchText);
+					lines.Add(inRow ? switchText : Numbered(sw, switchText));
 					break;
 
 				case CheckBox box:
 					var boxText = box.IsChecked ? "[x]" : "[ ]";
-					lines.Add(inRow ? boxText : "[" + Number(box) + "] " + boxText);
+					lines.Add(inRow ? boxText : Numbered(box, boxText));
 					break;
 
 				case Image image:
@@ -628,7 +651,7 @@ namespace Xamarin.Forms.Platform.Android
 				{
 					text += " (disabled)";
 				}
-				lines.Add(inRow ? text : "[" + Number(new RowTarget(list, i, cell)) + "] " + text);
+				lines.Add(inRow ? text : Numbered(new RowTarget(list, i, cell), text));
 			}
 			return lines;
 		}

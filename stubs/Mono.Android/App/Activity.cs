@@ -16,8 +16,6 @@ namespace Android.App
 			get { return Android.App.Application.Context as Application; }
 		}
 
-		public bool IsFinishing { get; private set; }
-
 		protected virtual void OnCreate(Bundle savedInstanceState)
 		{
 			Application?.DispatchActivityLifecycle(c => c.OnActivityCreated(this, savedInstanceState));
@@ -46,16 +44,6 @@ namespace Android.App
 		protected virtual void OnDestroy()
 		{
 			Application?.DispatchActivityLifecycle(c => c.OnActivityDestroyed(this));
-		}
-
-		public virtual void OnBackPressed()
-		{
-			Finish();
-		}
-
-		public void Finish()
-		{
-			IsFinishing = true;
 		}
 
 		public void PerformCreate(Bundle savedInstanceState)

@@ -22,7 +22,7 @@ namespace Android.Bluetooth.Sim
 			Name = json.Str("name");
 			Address = json.Str("address");
 			Rssi = json.Int("rssi", -60);
-			AdvertisingIntervalMs = json.Int("advertisingIntervalMs", 100);
+			AdvertisingIntervalMs = json.Int("advertisingIntervalMs", 250);
 			InRange = json.Bool("inRange", true);
 		}
 
@@ -192,13 +192,14 @@ namespace Android.Bluetooth.Sim
 		}
 
 		/// <summary>
-		/// The 6 bytes of a tag id, least significant first (the sensors' "reversed" order).
+		/// The 6 bytes of a tag id, most significant first (reversed from the little-endian payload
+		/// order), as the sensors advertise it and answer the tag id command.
 		/// </summary>
 		protected static void PutTagId(long tagId, byte[] buf, int ofs)
 		{
 			for (int i = 0; i < 6; i++)
 			{
-				buf[ofs + i] = (byte)(tagId >> (8 * i));
+				buf[ofs + i] = (byte)(tagId >> (8 * (5 - i)));
 			}
 		}
 
