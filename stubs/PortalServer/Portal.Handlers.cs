@@ -7,8 +7,6 @@ using EldeLio.Models.FsmObjects;
 using EldeLio.Models.RptObjects;
 using EldeLio.Models.Tdl;
 using EldeLio.Utils;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace PortalServer
 {

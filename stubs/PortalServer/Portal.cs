@@ -5,15 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
-using EldeLio.Fsm;
 using EldeLio.Http;
 using EldeLio.Models.AdminObjects;
 using EldeLio.Models.FsmObjects;
 using EldeLio.Models.RptObjects;
 using EldeLio.Models.SrcObjects;
-using EldeLio.Models.Tdl;
-using EldeLio.Utils;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -43,7 +41,7 @@ namespace PortalServer
         private readonly PortalStore m_s;
         private readonly Dictionary<string, Func<Call, object>> m_routes =
             new Dictionary<string, Func<Call, object>>(StringComparer.OrdinalIgnoreCase);
-        private static readonly JsonSerializer JsonIn = JsonSerializer.Create(PortalStore.JsonIn);
+        private static readonly JsonSerializer Serializer = JsonSerializer.Create(PortalStore.JsonIn);
         public bool LogRequests;
 
         public PortalStore Store => m_s;
@@ -79,7 +77,7 @@ namespace PortalServer
                 }
                 else
                 {
-                    var call = new Call { Context = ctx, Body = new StreamReader(new MemoryStream(ms.ToArray())).ReadToEnd(), Id = id };
+                    var call = new Call { Context = ctx, Body = Encoding.UTF8.GetString(ms.ToArray()), Id = id };
                     lock (m_s)
                     {
                         call.Session = FindSession(ctx);
@@ -92,7 +90,7 @@ namespace PortalServer
                             try
                             {
                                 var res = handler(call);
-                                reply = System.Text.Encoding.UTF8.GetBytes(res as string ?? JsonConvert.SerializeObject(res));
+                                reply = Encoding.UTF8.GetBytes(res as string ?? JsonConvert.SerializeObject(res));
                                 ctx.Response.ContentType = "application/json";
                             }
                             catch (Exception ex)
@@ -147,7 +145,7 @@ namespace PortalServer
                 var q = c.Json;
                 var rows = new JArray(m_s.Table(table).Where(r => match(q, r, c)).Select(r => r.DeepClone()));
                 JToken res = wrap == null ? (JToken)rows : new JObject { [wrap] = rows };
-                return res.ToObject<TResp>(JsonIn);
+                return res.ToObject<TResp>(Serializer);
             });
         }
 
@@ -169,7 +167,7 @@ namespace PortalServer
 
         private List<T> Typed<T>(string table)
         {
-            return m_s.Table(table).Select(r => r.ToObject<T>(JsonIn)).ToList();
+            return m_s.Table(table).Select(r => r.ToObject<T>(Serializer)).ToList();
         }
 
         private static HBUser Public(HBUser u)
@@ -321,9 +319,11 @@ namespace PortalServer
             });
             On("TempAuditbySPoint/Read", c =>
             {
+                // the readings of the points over MaxHours (a day when 0) from ReqDate
                 var req = c.Req<TempAuditBySPointRequestData>();
+                var end = req.ReqDate.AddHours(req.MaxHours > 0 ? req.MaxHours : 24);
                 return m_s.Temperatures.Where(t => req.SPPkeyList != null && req.SPPkeyList.Contains(t.SPointPkey)
-                    && t.Timestamp >= req.ReqDate && t.Timestamp < req.ReqDate.AddHours(req.MaxHours)).ToList();
+                    && t.Timestamp >= req.ReqDate && t.Timestamp < end).ToList();
             });
             On("TempGraph/Read", TempGraph);
             On("AlertsReport/Read", AlertsReport);
