@@ -176,7 +176,7 @@ namespace ColdChain
         {
             AppCache.Settings.RememberMe = m_rememberMeCheckbox.IsToggled;
             AppCache.Settings.UserName = m_userNameField.Text;
-            AppCache.Settings.Password = CryptUtils.EncryptString(m_passwordField.Text);
+            AppCache.Settings.Password = m_passwordField.Text;
 
             AppCache.SaveSettings();
         }

@@ -207,7 +207,7 @@ namespace PortalServer
             {
                 var req = c.Req<EntityFlatTreeRequestData>();
                 var list = m_s.Subtree(req.EntityID).Where(x => x.Type != (byte)HBContainerType.Unit).ToList();
-                return list.Count == 0 ? null : new EntityFlatTreeData { OrgID = req.EntityID, SelectedID = req.EntityID, ListHBContainers = list };
+                return list.Count == 0 ? null : new EntityFlatTreeData { OrgID = m_s.OrgOf(req.EntityID), SelectedID = req.EntityID, ListHBContainers = list };
             });
             On("Containers/Read", c => c.Req<List<long>>().Select(m_s.Container).Where(x => x != null).ToList());
             On("EntityDetails/Read", EntityDetails);

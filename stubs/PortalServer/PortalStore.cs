@@ -144,6 +144,17 @@ namespace PortalServer
             return Containers.Find(c => c.Pkey == pkey);
         }
 
+        /// <summary>The organisation that holds the container (or the container itself when none does).</summary>
+        public long OrgOf(long pkey)
+        {
+            for (var c = Container(pkey); c != null && c.ParentContainerPkey != c.Pkey; c = Container(c.ParentContainerPkey ?? -1))
+            {
+                if (c.Type == (byte)HBContainerType.Org)
+                    return c.Pkey;
+            }
+            return pkey;
+        }
+
         /// <summary>The container and every container below it.</summary>
         public List<HBContainer> Subtree(long pkey)
         {

@@ -10,8 +10,8 @@ namespace EldeLio.Tests
     [CollectionDefinition("HomeFolder", DisableParallelization = true)]
     public class HomeFolderCollection { }
 
-    // Remember me: the login page stores the password encrypted, AppCache saves the settings file in the
-    // Personal folder and gives the password back decrypted when it loads it.
+    // Remember me: AppCache saves the settings file in the Personal folder with the password encrypted
+    // and gives it back decrypted when it loads it, however often the settings are saved in between.
     [Collection("HomeFolder")]
     public class StoredSettingsTests : IDisposable
     {
@@ -38,7 +38,9 @@ namespace EldeLio.Tests
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             Assert.StartsWith(m_home, folder);
             AppCache.Settings.UserName = "anna";
-            AppCache.Settings.Password = CryptUtils.EncryptString("pässword 1!");
+            AppCache.Settings.Password = "pässword 1!";
+            AppCache.SaveSettings();
+            AppCache.LoadSettings();
             AppCache.SaveSettings();
 
             string file = File.ReadAllText(Path.Combine(folder, "EvteVikClient.cfg"));

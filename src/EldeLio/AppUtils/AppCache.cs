@@ -264,9 +264,8 @@ namespace EldeLio.AppUtils
                 Settings = Newtonsoft.Json.JsonConvert.DeserializeObject<AppSettings>(jSon);
                 if (!string.IsNullOrEmpty(Settings.Password))
                 {
-                    // The password is stored encrypted on disk and held decrypted in memory, so
-                    // SaveSettings must be read with this in mind: it serialises Settings as it
-                    // stands.
+                    // The password is stored encrypted on disk and held decrypted in memory;
+                    // SaveSettings encrypts it again when it writes.
                     Settings.Password = Utils.CryptUtils.DecryptString(Settings.Password);
                 }
             }
@@ -291,7 +290,10 @@ namespace EldeLio.AppUtils
 
         public static void SaveSettings()
         {
+            string password = Settings.Password;
+            Settings.Password = Utils.CryptUtils.EncryptString(password);
             string jSon = Newtonsoft.Json.JsonConvert.SerializeObject(Settings);
+            Settings.Password = password;
 
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             string filePath = Path.Combine(folder, SettingsFile);

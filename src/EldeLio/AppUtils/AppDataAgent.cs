@@ -80,9 +80,8 @@ namespace EldeLio.AppUtils
                     if (flatTree != null)
                     {
                         AppCache.EntityFlatTree = flatTree;
-                        // Selects the organisation node of the returned tree, not the requested
-                        // topContainer.
-                        LoadEntityFromEntityFlatTree(flatTree.OrgID);
+                        // Selects the requested topContainer in the returned tree.
+                        LoadEntityFromEntityFlatTree(topContainer);
                     }
                     else
                     {
