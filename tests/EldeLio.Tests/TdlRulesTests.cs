@@ -74,5 +74,23 @@ namespace EldeLio.Tests
             Assert.Equal(TdlUtils.ActionDecreaseTemperature, TdlUtils.GetThermalStateDefaultAction(TemperatureUtils.EThermalState.TooHot));
             Assert.Equal(TdlUtils.ActionIncreaseTemperature, TdlUtils.GetThermalStateDefaultAction(TemperatureUtils.EThermalState.TooCold));
         }
+    
+        // TdlEndpoints' outside service is not here; picking the pending log from a config the caller
+        // holds builds the log request without the network.
+        [Fact]
+        public void Endpoints_PendingLogFromAHeldConfig_NeedsNoNetwork()
+        {
+            var config = new TdlConfig { Locations = new[] { new TdlConfigLocation { LocationCd = "L100", Tzoffset = 3600000, LogEntries = new[] { new TdlLogWriteDataV3 { LogId = 9 } } } } };
+            var endpoints = new TdlEndpoints();
+
+            var response = new TdlLogReadResponseData();
+            response.State.UserId = "u1";
+            endpoints.RequestTemperatureLogFromV3Api(config, new List<string>(), new TdlLogReadRequestData { LocationCd = "l100" }, response);
+            Assert.Equal(TdlLogReadResponseData.TdlLogReadResult.NoProducts, response.Result);
+            Assert.Equal(("L100", 3600000L, 9L), (response.Data.SelectedLocation, (long)response.Data.TzOffset, (long)response.Data.LogId));
+
+            response = endpoints.RequestTemperatureLogFromV3Api(config, null, new TdlLogReadRequestData { LocationCd = "L200" }, new TdlLogReadResponseData());
+            Assert.Equal(TdlLogReadResponseData.TdlLogReadResult.InvalidLocation, response.Result);
+        }
     }
 }
