@@ -18,7 +18,7 @@ namespace BelneZa.Tests
     // The jobs of the Bluetooth layer, through BTFactory and the simulated devices of
     // stubs/Mono.Android/devices.json. The test thread is the UI thread (Forms.Init), pumped while
     // waiting.
-    public class BluetoothLayerTests : IDisposable
+    public partial class BluetoothLayerTests : IDisposable
     {
         const string DevicesVariable = "COLDCHAIN_BLE_DEVICES";
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
