@@ -87,8 +87,8 @@ namespace ColdChain
             base.OnAppearing();
 
             // The request is sent only on the first appearance. Coming back to this page keeps the
-            // graph or list already shown.
-            if (m_firstAppearance)
+            // graph or list already shown. The graph asks for its own size, so it waits for layout.
+            if (m_firstAppearance && (m_graph == null || m_graph.Height >= 20))
             {
                 m_firstAppearance = false;
                 ViewTempData(m_durationHours);
@@ -98,6 +98,11 @@ namespace ColdChain
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
+            if (m_firstAppearance && m_graph?.Height >= 20)
+            {
+                m_firstAppearance = false;
+                ViewTempData(m_durationHours);
+            }
         }
         
         private void ViewTempData(int durationHours)
@@ -157,8 +162,8 @@ namespace ColdChain
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 Margin = new Thickness(0, 0, 6, 0)
             };
-            tempValueLabel.SetBinding(Label.TextProperty, new Binding("DispResult"));
-            tempValueLabel.SetBinding(Label.TextColorProperty, new Binding("DispResultColor"));
+            tempValueLabel.SetBinding(Label.TextProperty, new Binding("DispTemperature"));
+            tempValueLabel.SetBinding(Label.TextColorProperty, new Binding("DispTemperatureColor"));
 
             var indicatorImage = new Image
             {

@@ -27,6 +27,8 @@ namespace Xamarin.Forms.Platform.Android
 		static TextRenderer s_current;
 
 		static readonly TimeSpan SettleTime = TimeSpan.FromMilliseconds(500);
+		// A screen that keeps changing (live readings, scans) takes the next command after this.
+		static readonly TimeSpan LiveScreenTime = TimeSpan.FromSeconds(2);
 
 		readonly Application m_app;
 		readonly MainLooper m_looper;
@@ -40,6 +42,7 @@ namespace Xamarin.Forms.Platform.Android
 		Page m_shownPage;
 		string m_lastPrinted;
 		DateTime m_lastChange = DateTime.UtcNow;
+		DateTime m_lastCommand = DateTime.UtcNow;
 		bool m_quit;
 
 		public TextRenderer(Application app, MainLooper looper, TextWriter output)
@@ -120,8 +123,8 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>
 		/// The interactive loop, on the main thread: runs the main queue, prints the page after
 		/// each change, and takes the next command from input once the app has settled (nothing
-		/// queued, no loading, no change for half a second). Ends on quit, or when input ends and
-		/// the app has settled.
+		/// queued, no loading, no change for half a second, or two seconds since the last command
+		/// on a screen that keeps changing). Ends on quit, or when input ends and the app has settled.
 		/// </summary>
 		public void Run(TextReader input)
 		{
@@ -165,7 +168,7 @@ namespace Xamarin.Forms.Platform.Android
 					{
 						OnUnhandledException(e);
 					}
-					m_lastChange = DateTime.UtcNow;
+					m_lastChange = m_lastCommand = DateTime.UtcNow;
 				}
 				else if (lines.IsCompleted)
 				{
@@ -176,7 +179,8 @@ namespace Xamarin.Forms.Platform.Android
 
 		bool IsSettled()
 		{
-			return Loading == null && DateTime.UtcNow - m_lastChange >= SettleTime;
+			var now = DateTime.UtcNow;
+			return Loading == null && (now - m_lastChange >= SettleTime || now - m_lastCommand >= LiveScreenTime);
 		}
 
 		/// <summary>
@@ -217,6 +221,7 @@ namespace Xamarin.Forms.Platform.Android
 		public void Refresh()
 		{
 			TrackCurrentPage();
+			LayOut(CurrentPage);
 			m_looper.RunPending();
 			var screen = Render();
 			if (screen != m_lastPrinted)
@@ -225,6 +230,27 @@ namespace Xamarin.Forms.Platform.Android
 				m_lastChange = DateTime.UtcNow;
 				Print(string.Empty);
 				Print(screen);
+			}
+		}
+
+		/// <summary>
+		/// What the renderers do for the page in front: each of its views gets one (platform
+		/// enabled) and the page is laid out on the screen, so views have their sizes.
+		/// </summary>
+		static void LayOut(Page page)
+		{
+			if (page == null)
+			{
+				return;
+			}
+			foreach (var view in page.Descendants().OfType<VisualElement>())
+			{
+				view.IsPlatformEnabled = true;
+			}
+			var screen = new Rectangle(Point.Zero, Device.Info.ScaledScreenSize);
+			if (page.Bounds != screen)
+			{
+				page.Layout(screen);
 			}
 		}
 
