@@ -128,7 +128,7 @@ namespace ColdChain
         {
             base.OnAppearing();
             m_corrActionsButton.Buttonize();
-            m_acceptButton.Buttonize();
+            m_acceptButton?.Buttonize();
             m_naButton.Buttonize();
             if (m_acceptButton != null)
             {
@@ -395,10 +395,10 @@ namespace ColdChain
 
         private void ApplyRating(int rating)
         {
+            m_response.Response = rating.ToString();
             Device.BeginInvokeOnMainThread(() =>
             {
-                m_response.Response = rating.ToString();
-                for (int i = 1; i < m_ratingImages.Count; i++)
+                for (int i = 0; i < m_ratingImages.Count; i++)
                 {
                     string imageSource = (i < rating) ? "rating_star_on_128.png" : "rating_star_off_128.png";
                     m_ratingImages[i].Source = imageSource;

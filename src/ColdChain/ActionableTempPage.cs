@@ -193,7 +193,6 @@ namespace ColdChain
                     // Sets each scan window to 1.1 s; every window's completion starts the next
                     // scan.
                     m_ble.DiscoveryTimeoutMSecs = 1100;
-                    m_ble.Feedback += BleFeedbackHandler;
   
                     m_ble.DeviceDiscovered += BleDeviceDiscoveredHandler;
                     m_ble.ScanComplete     += BleScanCompleteHandler;

@@ -92,8 +92,8 @@ namespace ColdChain
                 {
                     // A null day start means midnight.
                     var startTime = localDayStartTime ?? new TimeSpan(0);
-                    var minDt = cacheItem.StartDateTime.Value.Date.Add(startTime);
-                    var maxDt = cacheItem.StartDateTime.Value.Date.AddDays(1).Add(startTime);
+                    var minDt = cacheItem.StartDateTime.Value.Subtract(startTime).Date.Add(startTime);
+                    var maxDt = minDt.AddDays(1);
                     res = dt >= minDt && dt <= maxDt;
                 }
             }

@@ -30,7 +30,7 @@ namespace App.Tests
 		{
 			m_home = Path.Combine(Path.GetTempPath(), "coldchain-jobs-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", m_home);
-			TextRenderer.DefaultOutput = TextWriter.Null; var dbg = Environment.GetEnvironmentVariable("DBG_SCREEN"); if (dbg != null) TextRenderer.DefaultOutput = TextWriter.Synchronized(new StreamWriter(dbg, true) { AutoFlush = true }); //DBG
+			TextRenderer.DefaultOutput = TextWriter.Null;
 			Portal = PortalHost.Start(0);
 			GatewayProxy.Portal = new Uri(Portal.Url);
 			Launch();
@@ -60,6 +60,16 @@ namespace App.Tests
 			Until(() => Screen.CurrentPage is LoginPage);
 		}
 
+		/// <summary>
+		/// The test thread is the app's main thread: its await continuations go to the main
+		/// looper, as on the phone. (xunit would otherwise count the app's pending async void
+		/// handlers, such as an unanswered alert, and wait for them after the test.)
+		/// </summary>
+		static void InstallLooperContext()
+		{
+			Forms.Looper.InstallContext();
+		}
+
 		protected void Restart()
 		{
 			Host.Stop();
@@ -68,6 +78,7 @@ namespace App.Tests
 
 		protected void Until(Func<bool> condition)
 		{
+			InstallLooperContext();
 			Assert.True(Screen.WaitFor(condition, Wait), Screen.Render());
 		}
 
@@ -78,6 +89,7 @@ namespace App.Tests
 
 		protected void Do(string command)
 		{
+			InstallLooperContext();
 			Assert.Null(Screen.Execute(command));
 		}
 
