@@ -30,6 +30,9 @@ namespace App.Tests
 		{
 			m_home = Path.Combine(Path.GetTempPath(), "coldchain-jobs-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", m_home);
+			// A fresh install: the on-hold tasks, kept in memory for the process, start empty too
+			// (the app reloads them from the file only when the file is there).
+			AppStorage.OnHoldTasks = new OnHoldTasksCache();
 			TextRenderer.DefaultOutput = TextWriter.Null;
 			Portal = PortalHost.Start(0);
 			GatewayProxy.Portal = new Uri(Portal.Url);

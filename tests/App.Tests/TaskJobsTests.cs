@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using BelneZa;
 using ColdChain;
+using EldeLio.Fsm;
 using EldeLio.Models.RptObjects;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -11,7 +12,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J5 and J6: task checklists run from the dashboard, checked against what the portal
+	/// J5, J17 and J6: task checklists run from the dashboard, checked against what the portal
 	/// stand-in received.
 	/// </summary>
 	public class TaskJobsTests : AppJobsBase
@@ -99,6 +100,31 @@ namespace App.Tests
 			var missed = Assert.Single(Actionables("OILT"));
 			Assert.Equal("OPEN", (string)missed["TaskDescriptionID"]);
 			Assert.Equal("PREP", (string)missed["UnitDescriptionID"]);
+		}
+
+		[Fact]
+		public void DailyTask_ActionableTemperature_IsReadFromTheConnectedSmartProbe()
+		{
+			SignInToTasks();
+			OpenTask("Daily tasks", "Opening checks");
+			Tap("Prep Line");
+
+			// the temperature page opens the connector first; 3.85 from the FT probe, rounded
+			Tap("Hot-hold soup temperature");
+			Until(() => Screen.CurrentPage is SmartProbeConnectorPage);
+			Until(() => Screen.CurrentPage is ActionableTempPage && Screen.Render().Contains("3.8°C"));
+			Tap("<Accept>");
+			Tap("Reheated to 74C");         // below 60-90 asks for a corrective action
+			Shows("Probe the centre of the pot | (sent) CC (Reheated to 74C) | (temp_too_cold_32.png) | 3.8°C");
+
+			Tap("<Complete unit>");
+			Answer("Yes");                  // not all items have been checked
+			Shows("Unit completed and sent");
+			var sent = Assert.Single(Actionables("OILT"));  // sent once, as it was taken
+			Assert.Equal("3.8", (string)sent["Response"]);
+			Assert.Equal((int)EResponseSource.ProbeBLE, (int)sent["ResponseSource"]);
+			Assert.Equal("RH", (string)sent["CAAbbreviation"]);
+			Assert.Equal("PREP", (string)sent["UnitDescriptionID"]);
 		}
 
 		[Fact]
