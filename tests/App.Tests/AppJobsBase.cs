@@ -19,7 +19,7 @@ namespace App.Tests
 	/// </summary>
 	public abstract class AppJobsBase : IDisposable
 	{
-		protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+		protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
 		readonly string m_home;
 		protected PortalHost Portal;

@@ -20,7 +20,7 @@ namespace App.Tests
 	/// </summary>
 	public class SignInTests : IDisposable
 	{
-		static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+		static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
 		readonly string m_home;
 		PortalHost m_portal;

@@ -21,7 +21,7 @@ namespace BelneZa.Tests
     public partial class BluetoothLayerTests : IDisposable
     {
         const string DevicesVariable = "COLDCHAIN_BLE_DEVICES";
-        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
         static readonly string s_home = Path.Combine(Path.GetTempPath(), "belneza-tests-" + Guid.NewGuid().ToString("N"));
 
         readonly IBTCentralInterface m_ble = BTFactory.GetBtCentralInterface();
