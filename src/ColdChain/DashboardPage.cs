@@ -941,8 +941,7 @@ namespace ColdChain
 
 		private void ViewGateways()
 		{
-			// Tasks-only users cannot see gateways; the error text names the mobile login
-			// permission.
+			// Tasks-only users cannot see gateways.
 			if (!AppCache.HbUser.HasGroupRestriction(EPermissionEntity.MobileRestrictionTasksOnlyUser))
 			{
 				Device.BeginInvokeOnMainThread(() => {
@@ -952,7 +951,7 @@ namespace ColdChain
 			}
 			else
 			{
-				ShowError(MiscUtils.GetRestrictionErrorMessage(EPermissionEntity.MobileLoginToApp, Xlt.M("MSG_TASKS_ONLY_USER", "Tasks-only user")), 3000);
+				ShowError(MiscUtils.GetRestrictionErrorMessage(EPermissionEntity.MobileRestrictionTasksOnlyUser, Xlt.M("MSG_TASKS_ONLY_USER", "Tasks-only user")), 3000);
 			}
 		}
 

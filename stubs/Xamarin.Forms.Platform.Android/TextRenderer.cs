@@ -1,8 +1,9 @@
 // Stand-in for the Forms Android renderers: shows the app as plain text. After every change it
-// prints the current page (title, toolbar items, then labels, entries, buttons, switches, list
-// rows and tappable views, the interactive ones numbered) and the open alert, action sheet or
+// prints the current page (title, toolbar items, then labels, images, entries, buttons, switches,
+// list rows and tappable views, the interactive ones numbered; an image from a stream is written
+// to a .png file in the temp folder and its path shown) and the open alert, action sheet or
 // prompt; toasts and loading are printed as they come. Commands: tap N, type N text, menu,
-// menu N, back, an answer to the open dialog, quit. Run() reads them from a TextReader;
+// menu N, back, up (the navigation bar's back arrow), an answer to the open dialog, quit. Run() reads them from a TextReader;
 // tests call Execute() and WaitFor() on the main thread.
 using System;
 using System.Collections.Concurrent;
@@ -39,6 +40,8 @@ namespace Xamarin.Forms.Platform.Android
 		readonly List<string> m_targetTexts = new List<string>();
 		readonly List<ToolbarItem> m_toolbar = new List<ToolbarItem>();
 		readonly List<string> m_toasts = new List<string>();
+		readonly System.Runtime.CompilerServices.ConditionalWeakTable<ImageSource, string> m_imageFiles = new System.Runtime.CompilerServices.ConditionalWeakTable<ImageSource, string>();
+		int m_imageCount;
 		Page m_shownPage;
 		string m_lastPrinted;
 		DateTime m_lastChange = DateTime.UtcNow;
@@ -140,7 +143,7 @@ namespace Xamarin.Forms.Platform.Android
 			}) { IsBackground = true, Name = "stdin" };
 			reader.Start();
 
-			Print("Commands: tap N, type N text, menu, menu N, back, quit; an open dialog takes its answer.");
+			Print("Commands: tap N, type N text, menu, menu N, back, up, quit; an open dialog takes its answer.");
 			while (!m_quit)
 			{
 				m_looper.RunOnce(TimeSpan.FromMilliseconds(50));
@@ -338,8 +341,10 @@ namespace Xamarin.Forms.Platform.Android
 					return Menu(words.Length == 1 ? 1 : (hasNumber ? number : -1));
 				case "back":
 					return Back();
+				case "up":
+					return Up();
 				default:
-					return "Commands: tap N, type N text, menu, menu N, back, quit";
+					return "Commands: tap N, type N text, menu, menu N, back, up, quit";
 			}
 		}
 
@@ -429,6 +434,24 @@ namespace Xamarin.Forms.Platform.Android
 			return null;
 		}
 
+		/// <summary>The navigation bar's back arrow: pops the top page without asking it.</summary>
+		string Up()
+		{
+			var page = CurrentPage;
+			if (page == null || !HasUpArrow(page))
+			{
+				return "This page has no back arrow (back is the hardware button).";
+			}
+			page.Navigation.PopAsync();
+			return null;
+		}
+
+		static bool HasUpArrow(Page page)
+		{
+			return (page.Navigation?.NavigationStack?.Count ?? 0) > 1
+				&& NavigationPage.GetHasNavigationBar(page) && NavigationPage.GetHasBackButton(page);
+		}
+
 		object Target(int number)
 		{
 			return number >= 1 && number <= m_targets.Count ? m_targets[number - 1] : null;
@@ -455,11 +478,10 @@ namespace Xamarin.Forms.Platform.Android
 				return sb.ToString();
 			}
 
-			int depth = page.Navigation?.NavigationStack?.Count ?? 0;
 			sb.Append("==== ").Append(page.Title).Append(" ====");
-			if (depth > 1)
+			if (HasUpArrow(page))
 			{
-				sb.Append("   (back)");
+				sb.Append("   (up)");
 			}
 			sb.AppendLine();
 
@@ -584,9 +606,9 @@ namespace Xamarin.Forms.Platform.Android
 					break;
 
 				case Image image:
-					if (inRow && image.Source != null)
+					if (image.Source != null)
 					{
-						lines.Add("(" + ImageName(image.Source) + ")");
+						lines.Add("(" + (inRow ? ImageName(image.Source) : ImageFile(image.Source)) + ")");
 					}
 					break;
 
@@ -719,6 +741,29 @@ namespace Xamarin.Forms.Platform.Android
 				default:
 					return "image";
 			}
+		}
+
+		/// <summary>
+		/// A page-level image by name; one from a stream is written once to a .png file in the
+		/// temp folder, whose path is shown.
+		/// </summary>
+		string ImageFile(ImageSource source)
+		{
+			if (!(source is StreamImageSource streamSource) || streamSource.Stream == null)
+			{
+				return ImageName(source);
+			}
+			if (!m_imageFiles.TryGetValue(source, out var path))
+			{
+				path = Path.Combine(Path.GetTempPath(), "coldchain-image-" + Process.GetCurrentProcess().Id + "-" + (++m_imageCount) + ".png");
+				using (var stream = streamSource.Stream(CancellationToken.None).GetAwaiter().GetResult())
+				using (var file = File.Create(path))
+				{
+					stream.CopyTo(file);
+				}
+				m_imageFiles.Add(source, path);
+			}
+			return path;
 		}
 
 		class RowTarget

@@ -24,7 +24,7 @@ namespace App.Tests
 			Until(() => Screen.CurrentPage is ViewSPointsPage);
 			Tap("Freezer Air");
 			Until(() => Screen.CurrentPage is SPointDetailsPage);
-			Shows("Freezer  -12.5°C  Alert");
+			Shows(string.Join(Environment.NewLine, "Freezer", "-12.5°C", "Alert"));
 
 			var graph = (Image)typeof(SPointDetailsPage).GetField("m_graph", BindingFlags.NonPublic | BindingFlags.Instance)
 				.GetValue(Screen.CurrentPage);
