@@ -690,8 +690,11 @@ namespace BelneZa
 			}
 			case BNTagDefines.ADVERT_DATA_TYPE_SENSOR_DEMO :
 			{
-				info += string.Format( "SDEMO '{0}' h:{1}% acc:{2},{3},{4}",
-				                       Name, Humidity, Accelerometer[0], Accelerometer[1], Accelerometer[2] );
+				info += string.Format( "SDEMO '{0}' h:{1}%", Name, Humidity );
+				if ( Accelerometer != null )
+				{
+					info += string.Format(" acc:{0},{1},{2}", Accelerometer[0], Accelerometer[1], Accelerometer[2] );
+				}
 				break;
 			}
 			case BNTagDefines.ADVERT_DATA_TYPE_MAGNET_DEMO :
