@@ -203,8 +203,8 @@ namespace BelneZa
             {
                 byte flags = bytes[0];
 
-                bool isStoredRecord = NumUtils.IsBitSet(flags, 1);
-                bool isUnitC = NumUtils.IsBitSet(flags, 2);
+                bool isStoredRecord = NumUtils.IsBitSet(flags, 2);
+                bool isUnitC = NumUtils.IsBitSet(flags, 1);
 
                 int unscaled = 0;
 
