@@ -77,6 +77,7 @@ namespace BelneZa
                 // to 1..365.
                 m_downloadDays = days > 0 ? days : 14;
                 m_forcedDownload = forcedDownload;
+                m_byteBuffer = null;
                 if (m_ble != null)
                 {
                     // The handler is subscribed per call and removed in SignalDownloadComplete;
