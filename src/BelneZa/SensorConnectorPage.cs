@@ -90,6 +90,7 @@ namespace BelneZa
         /// </summary>
         protected void WireupExternalHandlers()
         {
+            if (m_ble == null) return;
             RemoveExternalHandlers();
             m_ble.DeviceConnected += HandleDeviceConnected;
             m_ble.ScanComplete += HandleScanTimeoutElapsed;
@@ -99,6 +100,7 @@ namespace BelneZa
 
         protected void RemoveExternalHandlers()
         {
+            if (m_ble == null) return;
             m_ble.DeviceConnected -= HandleDeviceConnected;
             m_ble.ScanComplete -= HandleScanTimeoutElapsed;
             m_ble.ScanFailed -= HandleScanFailed;
