@@ -28,6 +28,7 @@ namespace BelneZa
         private ScrollView m_logScrollView;
 
         private int m_cycle;
+        private bool m_closing;
 
         public SmartProbeConnectorPage(IBTCentralInterface ble)
         {
@@ -63,6 +64,7 @@ namespace BelneZa
 
         public void Run()
         {
+            m_closing = false;
             if (m_ble != null)
             {
                 // Drops any current connection first, so the probe this page finds is the one that
@@ -99,6 +101,9 @@ namespace BelneZa
             // off the stack.
             Device.BeginInvokeOnMainThread(() =>
             {
+                if (m_closing)
+                    return;
+                m_closing = true;
                 Navigation.PopAsync();
                 Completed?.Invoke(this, new HbConnectorEventArgs(success, sensor));
             });
