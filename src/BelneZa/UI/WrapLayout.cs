@@ -218,19 +218,18 @@ namespace BelneZa.UI
 					double childWidth = request.Request.Width;
 					double childheight = request.Request.Height;
 
-					groupWidth = Math.Max(groupWidth, childWidth);
-
-					// Compares against height alone, without adding y, unlike the horizontal
+					// Compares against height + y, like the horizontal
 					// branch, which compares against width + x.
-					if (currentY + childheight > height)
+					if (currentY + childheight > height + y)
 					{
 						//New row
 						currentY = y;
-						// The new column is offset by the widest child seen so far, including the
-						// child that caused the wrap.
+						// The new column is offset by the widest child of the previous column.
 						currentX += groupWidth + SpacingX;
 						groupWidth = 0;
 					}
+
+					groupWidth = Math.Max(groupWidth, childWidth);
 
 					Rectangle r = new Rectangle(currentX, currentY, childWidth, childheight);
 					LayoutChildIntoBoundingRegion(view, r);
@@ -252,18 +251,18 @@ namespace BelneZa.UI
 				double dChildW = request.Request.Width;
 				double dChildH = request.Request.Height;
 
-				fRowHeight = Math.Max(fRowHeight, dChildH);
-
 				// The row wraps once the child would pass the right edge of the layout area,
 				// offset by x.
 				if (currentXX + dChildW > width + x)
 				{
 					//New row
 					currentXX = x;
-					// The row height used here already includes the child that caused the wrap.
+					// The row height used here covers only the children of the previous row.
 					currentYY += fRowHeight + SpacingY;
 					fRowHeight = 0;
 				}
+
+				fRowHeight = Math.Max(fRowHeight, dChildH);
 
 				Rectangle r = new Rectangle(currentXX, currentYY, dChildW, dChildH);
 				LayoutChildIntoBoundingRegion(view, r);
