@@ -35,6 +35,7 @@ namespace BelneZa {
 		private const int PacketSendSecs = 5;
 
 		private bool m_canAdvertise;
+		private int m_runId;
 		private EAdvertisingStep m_sendStep;
 		private int m_timeInStep;
 		private int m_totalAdvertisingTime;
@@ -256,6 +257,7 @@ namespace BelneZa {
 			AddLogLine(String.Format(Xlt.M("GW_PREPARED_PACKETS", "Prepared {0} configuration packets"), m_packets.Count));
 
 			m_canAdvertise = true;
+			int runId = ++m_runId;
 			m_timeInStep = 0;
 			m_totalAdvertisingTime = 0;
 			m_packetToSend = 0;
@@ -268,8 +270,11 @@ namespace BelneZa {
 
 			// The loop only waits and schedules ticks on the main thread; any StopAdvertising call
 			// clears m_canAdvertise, and the loop ends within a second.
-			while (m_canAdvertise) {
+			while (m_canAdvertise && runId == m_runId) {
 				await Task.Delay(1000);
+				if (runId != m_runId) {
+					return;
+				}
 				Device.BeginInvokeOnMainThread(() => {
 					AdvertisingTick();
 				});
