@@ -758,6 +758,11 @@ namespace ColdChain
 			// The two reads are chained: schedule units first, then items, because the check list
 			// needs both responses.
 			reader1.RequestComplete += (senderUnits, argsUnits) => {
+				if (!argsUnits.IsHttpSuccess() || argsUnits.Response == null)
+				{
+					ShowError(argsUnits.GetStatusCodeMessage(), 2000);
+					return;
+				}
 				var request2 = new FsmScheduleItemsReadRequest {
 					AdminContainerPkey = AppCache.EntityDetails.EntityID,
 					TaskDescriptionID = task.TaskDescriptionID
@@ -769,8 +774,8 @@ namespace ColdChain
 				reader2.RequestComplete += (sender, args) => {
 					if (args.IsHttpSuccess() && args.Response != null)
 					{
-						// argsUnits.Response is read without its own success check; only the
-						// second response is checked.
+						// argsUnits.Response was checked before the second read started; here
+						// the second response is checked.
 						TaskCheckData checkData = FsmScheduleUtils.BuildCheckList(
 							argsUnits.Response.FsmScheduleUnits, args.Response.FsmScheduleItems);
 						OnHoldTasksCache.OnHoldTaskCacheItem onHoldItem = AppStorage.OnHoldTasks.FindTask(task, DateTime.Now,
