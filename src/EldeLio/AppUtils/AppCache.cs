@@ -123,14 +123,14 @@ namespace EldeLio.AppUtils
         }
 
         /// <summary>
-        /// AllSPoints is set to null here, and FindSPoint, the alert methods and FindAlert iterate
-        /// it without a null check, so they throw until it is assigned again.
+        /// AllSPoints is reset to an empty list here, so FindSPoint, the alert methods and
+        /// FindAlert find nothing until it is assigned again.
         /// </summary>
         public static void ClearLocationData()
         {
             EntityDetails = null;
             LocationContainersTree = null;
-            AllSPoints = null;
+            AllSPoints = new List<SPointListItem>();
             OrgStatus = null;
         }
 
