@@ -56,7 +56,7 @@ namespace EldeLio.Models.AdminObjects
                     if (sTime <= eTime)
                         result = true;
                 }
-                else if ((operatingHours[rDay] != null) && (operatingHours[rDay].EndTime < operatingHours[rDay].StartTime) && (operatingHours[rDay].EndTime > sTime))
+                if (!result && (operatingHours[rDay] != null) && (operatingHours[rDay].EndTime < operatingHours[rDay].StartTime) && (operatingHours[rDay].EndTime > sTime))
                 {
                     result = true;
                 }
