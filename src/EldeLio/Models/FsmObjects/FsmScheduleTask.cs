@@ -201,12 +201,17 @@ namespace EldeLio.Models.FsmObjects
             //There's an overflow issue that occurs from time start to midnight. If there's another
             //  tasks that starts at midnight and runs to the end of day, the previous time will encompass
             //  it. Below, we remove the need for that by giving the end total of 24 hours.
+            TimeSpan nowTime = localNow.TimeOfDay;
             if (localEnd < localStart)
+            {
                 localEnd = localEnd.Add(new TimeSpan(24, 00, 00));
+                if (nowTime < localStart)
+                    nowTime = nowTime.Add(new TimeSpan(24, 00, 00));
+            }
 
-            // localNow is not moved past midnight, so at 01:00 in the example above it returns
-            // 25h.
-            return (localEnd - localNow.TimeOfDay);
+            // localNow is moved past midnight as well, so at 01:00 in the example above it returns
+            // 1h.
+            return (localEnd - nowTime);
         }
 
         #endregion
