@@ -28,8 +28,7 @@ namespace EldeLio.Models.RptObjects
         }
 
         /// <summary>
-        /// Adds onto the current totals, so calling it twice double-counts. NonReportSPCnt adds
-        /// each account's WarningSPCnt, and OKGPCnt adds each account's TotalGPCnt.
+        /// Adds onto the current totals, so calling it twice double-counts.
         /// </summary>
         public void CalculateTotals()
         {
@@ -40,12 +39,12 @@ namespace EldeLio.Models.RptObjects
                 this.WarningSPCnt += acc.WarningSPCnt;
                 this.CriticalSPCnt += acc.CriticalSPCnt;
 
-                this.NonReportSPCnt += acc.WarningSPCnt;
+                this.NonReportSPCnt += acc.NonReportSPCnt;
 
                 this.TotalUnitCnt += acc.TotalUnitCnt;
 
                 this.TotalGPCnt += acc.TotalGPCnt;
-                this.OKGPCnt += acc.TotalGPCnt;
+                this.OKGPCnt += acc.OKGPCnt;
                 this.NonReportGPCnt += acc.NonReportGPCnt;
             }
         }
