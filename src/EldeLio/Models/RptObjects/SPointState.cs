@@ -236,9 +236,9 @@ namespace EldeLio.Models.RptObjects
                         break;
                 }
 
-                // Only below the lower warning bound counts as low; a value equal to the upper
+                // Only at or below the lower warning bound counts as low; a value equal to the upper
                 // bound or above it counts as high.
-                tempStateDetail = (ETempStateDetail)(tempValue < tempwarnfrom ? 
+                tempStateDetail = (ETempStateDetail)(tempValue <= tempwarnfrom ? 
                                     (byte)ETempStateDetail.LowTemp : (byte)ETempStateDetail.HighTemp);
             }
         }
