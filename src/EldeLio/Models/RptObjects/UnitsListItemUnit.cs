@@ -55,6 +55,7 @@ namespace EldeLio.Models.RptObjects
                 // show these numbers.
                 float spMin = 9999;
                 float spMax = -9999;
+                int tempValueCount = 0;
                 bool allSPsAreAcked = true;
                 AllSPsAreSampling = true;
 
@@ -95,9 +96,10 @@ namespace EldeLio.Models.RptObjects
                                 spMin = sp_alert_value;
                             }
 
-                            // Divides by the total point count, so points without a value pull the
-                            // mean toward 0. For example, 4 and (none) give 2.
-                            Temperature = Temperature + (float)spItem.SPDetails.SPState.LastTempValue.Value / SPoints.Count;
+                            // Sums the values; the mean is taken after the loop over only the points
+                            // that have a value. For example, 4 and (none) give 4.
+                            Temperature = Temperature + (float)spItem.SPDetails.SPState.LastTempValue.Value;
+                            tempValueCount++;
                         }
 
                         var spState = spItem.SPDetails.GetCurrentTempState();
@@ -124,6 +126,10 @@ namespace EldeLio.Models.RptObjects
                     catch (Exception)
                     {
                     }
+                }
+                if (tempValueCount > 0)
+                {
+                    Temperature = Temperature / tempValueCount;
                 }
                 IsAcked = allSPsAreAcked;
 
