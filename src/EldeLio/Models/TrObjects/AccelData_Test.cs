@@ -33,7 +33,7 @@ namespace EldeLio.Models.TrObjects
       get
       {
         // Largest absolute axis value, returned as a signed byte; e.g. (-7, 4, 2) yields 7.
-        return Math.Max(Math.Max(Math.Abs(AccelX), Math.Abs(AccelY)), Math.Abs(AccelZ));
+        return (sbyte)Math.Min(sbyte.MaxValue, Math.Max(Math.Max(Math.Abs((int)AccelX), Math.Abs((int)AccelY)), Math.Abs((int)AccelZ)));
       }
     }
   }
