@@ -33,7 +33,8 @@ namespace EldeLio.Providers
       if (rslt != null && rslt.RequestCompleted)
       {
         //  Convert JSON back onto Object
-        r = JsonConvert.DeserializeObject<HBUser>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<HBUser>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);
