@@ -302,13 +302,15 @@ namespace EldeLio.RptBuilders
                         // An empty status from a leading column counts as "nothing yet", so it
                         // gets replaced instead of leaving a leading comma. An empty status from a
                         // later column still adds a ",".
+                        var spDetail = filteredSpoints.Find(a => a.SPDetails.SP.Pkey == auditPoints[j].SPointPkey).SPDetails.SP;
+                        var spDataRange = spDetail.AdminDataRangePKey != null && spDetail.AdminDataRangePKey > 0 ? spDetail.DataRange : null;
                         if (string.IsNullOrEmpty(newrow.Status))
                         {
-                            newrow.Status = GetTempStatus(auditPoints[j].AuditHours[i].Temp, LookupSPProfs[j], usenormaltemps);
+                            newrow.Status = GetTempStatus(auditPoints[j].AuditHours[i].Temp, spDataRange, LookupSPProfs[j], usenormaltemps);
                         }
                         else
                         {
-                            newrow.Status = newrow.Status + "," + GetTempStatus(auditPoints[j].AuditHours[i].Temp, LookupSPProfs[j], usenormaltemps);
+                            newrow.Status = newrow.Status + "," + GetTempStatus(auditPoints[j].AuditHours[i].Temp, spDataRange, LookupSPProfs[j], usenormaltemps);
                         }
                     }
                 }
