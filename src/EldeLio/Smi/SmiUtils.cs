@@ -87,10 +87,9 @@ namespace EldeLio.Smi
                             string right = StrUtils.From(value, rightInd + 1);
 
                             resItem.Value = left + res + right;
-                            // The scan restarts just after the start of the substituted text, so
-                            // any '#' pairs inside that text are expanded as well. An item that
-                            // refers to itself can therefore repeat without end.
-                            fromIndex = leftInd + 1;
+                            // The scan resumes just after the substituted text, so any '#' signs
+                            // inside that text are left as they are.
+                            fromIndex = resItem.Value.Length - right.Length;
                             more = true;
                         }
                     }
