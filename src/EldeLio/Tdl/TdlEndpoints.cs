@@ -371,9 +371,11 @@ namespace EldeLio.Tdl
             }
             catch (WebException ex)
             {
-                // Every WebException is reported as ConflictDoNotRetry, whatever its status,
-                // including 401 and connection failures.
-                resp.Result = TdlAutoLogWriteResponseData.TdlAutoLogWriteResult.ConflictDoNotRetry;
+                // Only a 409 answer is reported as ConflictDoNotRetry. Other statuses and
+                // connection failures stay FailUnknownError.
+                resp.Result = (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Conflict
+                    ? TdlAutoLogWriteResponseData.TdlAutoLogWriteResult.ConflictDoNotRetry
+                    : TdlAutoLogWriteResponseData.TdlAutoLogWriteResult.FailUnknownError;
                 ShowFeedback(ex.Message);
 
                 // Reading the error body is best effort. With no response, ex.Response is null and
