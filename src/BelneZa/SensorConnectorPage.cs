@@ -44,6 +44,7 @@ namespace BelneZa
         /// </summary>
         public void Run(long deviceAddress)
         {
+            m_closing = false;
             m_deviceAddress = deviceAddress;
             if (m_ble != null)
             {
@@ -79,6 +80,9 @@ namespace BelneZa
         {
             Device.BeginInvokeOnMainThread(() =>
             {
+                if (m_closing)
+                    return;
+                m_closing = true;
                 Navigation.PopAsync();
                 Completed?.Invoke(this, new HbConnectorEventArgs(success, sensor));
             });
@@ -315,6 +319,7 @@ namespace BelneZa
         }
 
         private int m_cycle;
+        private bool m_closing;
 
         public class HbConnectorEventArgs : EventArgs
         {
