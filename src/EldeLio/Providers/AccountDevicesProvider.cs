@@ -36,7 +36,8 @@ namespace EldeLio.Providers
             List<AccountDevice> respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<List<AccountDevice>>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<List<AccountDevice>>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

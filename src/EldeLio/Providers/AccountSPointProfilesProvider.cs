@@ -37,7 +37,8 @@ namespace EldeLio.Providers
             List<SPointProfile> respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<List<SPointProfile>>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<List<SPointProfile>>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

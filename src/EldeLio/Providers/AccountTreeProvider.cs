@@ -34,7 +34,8 @@ namespace EldeLio.Providers
             HBContainerTree respData = null;
             if (results.RequestCompleted)
             {
-                respData = Newtonsoft.Json.JsonConvert.DeserializeObject<HBContainerTree>(results.Content);
+                try { respData = Newtonsoft.Json.JsonConvert.DeserializeObject<HBContainerTree>(results.Content); }
+                catch (Newtonsoft.Json.JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -35,7 +35,8 @@ namespace EldeLio.Providers
             AlertUpdateResponseData respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<AlertUpdateResponseData>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<AlertUpdateResponseData>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -36,7 +36,8 @@ namespace EldeLio.Providers
             List<Alert> respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<List<Alert>>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<List<Alert>>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             CannedNotesReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<CannedNotesReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<CannedNotesReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

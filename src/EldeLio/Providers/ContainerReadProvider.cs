@@ -36,7 +36,9 @@ namespace EldeLio.Providers
             HBContainer respData = null;
             if (results.RequestCompleted && results != null)
             {
-                var cts = JsonConvert.DeserializeObject<List<HBContainer>>(results.Content);
+                List<HBContainer> cts = null;
+                try { cts = JsonConvert.DeserializeObject<List<HBContainer>>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
                 // Only the first container is kept, so extra entries are ignored. An empty or null
                 // list leaves the result null.
                 if (cts != null && cts.Count > 0)

@@ -35,7 +35,8 @@ namespace EldeLio.Providers
             DataRangesReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<DataRangesReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<DataRangesReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -35,7 +35,8 @@ namespace EldeLio.Providers
             DeviceConfigLogCreateResponseData respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<DeviceConfigLogCreateResponseData>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<DeviceConfigLogCreateResponseData>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -39,7 +39,8 @@ namespace EldeLio.Providers
                 // leaves the response null.
                 if (results.Content != null)
                 {
-                    serverResponse = JsonConvert.DeserializeObject<EntityContainersResponseData>(results.Content);
+                    try { serverResponse = JsonConvert.DeserializeObject<EntityContainersResponseData>(results.Content); }
+                    catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
                 }
             }
             // Only the inner container list is handed on. A missing response or list yields null

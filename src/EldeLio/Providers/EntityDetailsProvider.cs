@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             EntityDetailsResponseData respData = null;
             if (results.RequestCompleted)
             {
-                respData = Newtonsoft.Json.JsonConvert.DeserializeObject<EntityDetailsResponseData>(results.Content);
+                try { respData = Newtonsoft.Json.JsonConvert.DeserializeObject<EntityDetailsResponseData>(results.Content); }
+                catch (Newtonsoft.Json.JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             // null.
             if (results.RequestCompleted && results.Content != null)
             {
-                respData = JsonConvert.DeserializeObject<EntityFlatTreeData>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<EntityFlatTreeData>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // Always raised, even when respData is null after a failure.
             OnRequestComplete(results.StatusCode, respData);

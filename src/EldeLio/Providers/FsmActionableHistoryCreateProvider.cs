@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             FsmActionableHistoryCreateResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmActionableHistoryCreateResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmActionableHistoryCreateResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

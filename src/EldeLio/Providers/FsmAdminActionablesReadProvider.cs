@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             FsmAdminActionablesReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmAdminActionablesReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmAdminActionablesReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -34,7 +34,8 @@ namespace EldeLio.Providers
             FsmAdminCorrectiveActionReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmAdminCorrectiveActionReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmAdminCorrectiveActionReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

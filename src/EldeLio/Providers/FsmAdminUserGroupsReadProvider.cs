@@ -36,7 +36,8 @@ namespace EldeLio.Providers
             FsmAdminUserGroupReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmAdminUserGroupReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmAdminUserGroupReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             FsmScheduleItemsReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmScheduleItemsReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmScheduleItemsReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

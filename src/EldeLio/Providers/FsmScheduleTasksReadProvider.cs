@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             FsmScheduleTasksReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmScheduleTasksReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmScheduleTasksReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

@@ -37,7 +37,8 @@ namespace EldeLio.Providers
             FsmScheduleTasksUserGroupReadResponse respData = null;
             if (results.RequestCompleted)
             {
-                respData = JsonConvert.DeserializeObject<FsmScheduleTasksUserGroupReadResponse>(results.Content);
+                try { respData = JsonConvert.DeserializeObject<FsmScheduleTasksUserGroupReadResponse>(results.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(results.StatusCode, respData);
         }

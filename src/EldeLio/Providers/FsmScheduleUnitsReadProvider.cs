@@ -37,7 +37,8 @@ namespace EldeLio.Providers
             FsmScheduleUnitsReadResponse fsmScheduleUnitsReadResponse = null;
             if (resultantFsmScheduleUnitsReadResponse.RequestCompleted)
             {
-                fsmScheduleUnitsReadResponse = JsonConvert.DeserializeObject<FsmScheduleUnitsReadResponse>(resultantFsmScheduleUnitsReadResponse.Content);
+                try { fsmScheduleUnitsReadResponse = JsonConvert.DeserializeObject<FsmScheduleUnitsReadResponse>(resultantFsmScheduleUnitsReadResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // The payload is null whenever the request did not complete.
             OnRequestComplete(resultantFsmScheduleUnitsReadResponse.StatusCode, fsmScheduleUnitsReadResponse);

@@ -34,7 +34,8 @@ namespace EldeLio.Providers
             // The list stays null unless the request completed; an empty list is passed on as is.
             if (resultantHBImageReadResponse.RequestCompleted)
             {
-                hbImageReadResponse = JsonConvert.DeserializeObject<List<HBImage>>(resultantHBImageReadResponse.Content);
+                try { hbImageReadResponse = JsonConvert.DeserializeObject<List<HBImage>>(resultantHBImageReadResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantHBImageReadResponse.StatusCode, hbImageReadResponse);
         }

@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             // here.
             if (resultantHBSystemStateResponse.RequestCompleted && resultantHBSystemStateResponse != null)
             {
-                hbSystemStateResponse = JsonConvert.DeserializeObject<HBSystemState>(resultantHBSystemStateResponse.Content);
+                try { hbSystemStateResponse = JsonConvert.DeserializeObject<HBSystemState>(resultantHBSystemStateResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // Subscribers receive a null state whenever the request did not complete.
             OnRequestComplete(resultantHBSystemStateResponse.StatusCode, hbSystemStateResponse);

@@ -34,7 +34,8 @@ namespace EldeLio.Providers
             // here.
             if (resultantInstallImageResponse.RequestCompleted && resultantInstallImageResponse != null)
             {
-                installImageResponse = JsonConvert.DeserializeObject<InstallImage>(resultantInstallImageResponse.Content);
+                try { installImageResponse = JsonConvert.DeserializeObject<InstallImage>(resultantInstallImageResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantInstallImageResponse.StatusCode, installImageResponse);
         }

@@ -36,7 +36,8 @@ namespace EldeLio.Providers
             LoginUserResponseData loginUserResponseData = null;
             if (resultantLoginUserResponse.RequestCompleted)
             {
-                loginUserResponseData = JsonConvert.DeserializeObject<LoginUserResponseData>(resultantLoginUserResponse.Content);
+                try { loginUserResponseData = JsonConvert.DeserializeObject<LoginUserResponseData>(resultantLoginUserResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
                 // The cached token is replaced only when a response body parses, so a failed
                 // sign-in keeps the old token.
                 if (loginUserResponseData != null)

@@ -38,7 +38,8 @@ namespace EldeLio.Providers
             // here.
             if (resultantOrgStatusResponse.RequestCompleted && resultantOrgStatusResponse != null)
             {
-                orgStatusResponse = JsonConvert.DeserializeObject<OrgStatusResponseData>(resultantOrgStatusResponse.Content);
+                try { orgStatusResponse = JsonConvert.DeserializeObject<OrgStatusResponseData>(resultantOrgStatusResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantOrgStatusResponse.StatusCode, orgStatusResponse);
         }

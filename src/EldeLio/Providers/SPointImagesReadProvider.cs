@@ -33,7 +33,8 @@ namespace EldeLio.Providers
       if (rslt.RequestCompleted)
       {
         //  Convert JSON back into Object
-        r = JsonConvert.DeserializeObject<SPointImagesReadResponse>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<SPointImagesReadResponse>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);

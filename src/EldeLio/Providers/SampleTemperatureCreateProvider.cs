@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             // The response stays null unless the request completed.
             if (resultantSampleTemperatureCreateResponse.RequestCompleted)
             {
-                sampleTemperatureCreateResponse = JsonConvert.DeserializeObject<SampleTemperatureCreateResponse>(resultantSampleTemperatureCreateResponse.Content);
+                try { sampleTemperatureCreateResponse = JsonConvert.DeserializeObject<SampleTemperatureCreateResponse>(resultantSampleTemperatureCreateResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantSampleTemperatureCreateResponse.StatusCode, sampleTemperatureCreateResponse);
         }

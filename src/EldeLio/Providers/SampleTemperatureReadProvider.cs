@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             SampleTemperatureReadResponse sampleTemperatureReadResponse = null;
             if (resultantSampleTemperatureReadResponse.RequestCompleted)
             {
-                sampleTemperatureReadResponse = JsonConvert.DeserializeObject<SampleTemperatureReadResponse>(resultantSampleTemperatureReadResponse.Content);
+                try { sampleTemperatureReadResponse = JsonConvert.DeserializeObject<SampleTemperatureReadResponse>(resultantSampleTemperatureReadResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // Subscribers always get the status code, with a null payload when the request did not
             // complete.

@@ -30,7 +30,8 @@ namespace EldeLio.Providers
             SmiCreateResponse smiCreateResponse = null;
             if (resultantSmiCreateResponse.RequestCompleted)
             {
-                smiCreateResponse = JsonConvert.DeserializeObject<SmiCreateResponse>(resultantSmiCreateResponse.Content);
+                try { smiCreateResponse = JsonConvert.DeserializeObject<SmiCreateResponse>(resultantSmiCreateResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // The completion event fires even after a transport error, with a null payload.
             OnRequestComplete(resultantSmiCreateResponse.StatusCode, smiCreateResponse);

@@ -31,7 +31,8 @@ namespace EldeLio.Providers
             // pool thread.
             if (resultantSmiEndResponse.RequestCompleted)
             {
-                smiEndResponse = JsonConvert.DeserializeObject<SmiEndResponse>(resultantSmiEndResponse.Content);
+                try { smiEndResponse = JsonConvert.DeserializeObject<SmiEndResponse>(resultantSmiEndResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // The completion event fires after any Feedback error from this same call.
             OnRequestComplete(resultantSmiEndResponse.StatusCode, smiEndResponse);

@@ -30,7 +30,8 @@ namespace EldeLio.Providers
             SmiGraphResponse smiGraphResponse = null;
             if (resultantSmiGraphResponse.RequestCompleted)
             {
-                smiGraphResponse = JsonConvert.DeserializeObject<SmiGraphResponse>(resultantSmiGraphResponse.Content);
+                try { smiGraphResponse = JsonConvert.DeserializeObject<SmiGraphResponse>(resultantSmiGraphResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // Subscribers get a null payload when the request did not complete.
             OnRequestComplete(resultantSmiGraphResponse.StatusCode, smiGraphResponse);

@@ -31,7 +31,8 @@ namespace EldeLio.Providers
             SmiNotesReadResponse SmiNotesReadResponse = null;
             if (resultantSmiNotesReadResponse.RequestCompleted)
             {
-                SmiNotesReadResponse = JsonConvert.DeserializeObject<SmiNotesReadResponse>(resultantSmiNotesReadResponse.Content);
+                try { SmiNotesReadResponse = JsonConvert.DeserializeObject<SmiNotesReadResponse>(resultantSmiNotesReadResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // The completion event fires in every case, with a null payload on failure.
             OnRequestComplete(resultantSmiNotesReadResponse.StatusCode, SmiNotesReadResponse);

@@ -30,7 +30,8 @@ namespace EldeLio.Providers
             // from an empty list.
             if (resultantSmiProfilesResponse.RequestCompleted)
             {
-                smiReadResponse = JsonConvert.DeserializeObject<List<SmiProfile>>(resultantSmiProfilesResponse.Content);
+                try { smiReadResponse = JsonConvert.DeserializeObject<List<SmiProfile>>(resultantSmiProfilesResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             // The completion event carries the status code even when the list is null.
             OnRequestComplete(resultantSmiProfilesResponse.StatusCode, smiReadResponse);

@@ -31,7 +31,8 @@ namespace EldeLio.Providers
             // The reply stays null unless the request completed.
             if (resultantSmiUpdateResponse.RequestCompleted)
             {
-                smiUpdateResponse = JsonConvert.DeserializeObject<SmiUpdateResponse>(resultantSmiUpdateResponse.Content);
+                try { smiUpdateResponse = JsonConvert.DeserializeObject<SmiUpdateResponse>(resultantSmiUpdateResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantSmiUpdateResponse.StatusCode, smiUpdateResponse);
         }

@@ -29,7 +29,8 @@ namespace EldeLio.Providers
 			// The reply is parsed only when the request completed.
 			if (resultantSmisReadResponse.RequestCompleted)
 			{
-				smisReadResponse = JsonConvert.DeserializeObject<SmisReadResponseData>(resultantSmisReadResponse.Content);
+				try { smisReadResponse = JsonConvert.DeserializeObject<SmisReadResponseData>(resultantSmisReadResponse.Content); }
+				catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
 			}
 			// Listeners always get the status code, with null on failure.
 			OnRequestComplete(resultantSmisReadResponse.StatusCode, smisReadResponse);

@@ -34,7 +34,8 @@ namespace EldeLio.Providers
             // pool thread.
             if (resultantSourceDataResponse.RequestCompleted)
             {
-                sourceDataResponse = JsonConvert.DeserializeObject<SourceDataResponse>(resultantSourceDataResponse.Content);
+                try { sourceDataResponse = JsonConvert.DeserializeObject<SourceDataResponse>(resultantSourceDataResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantSourceDataResponse.StatusCode, sourceDataResponse);
         }

@@ -32,7 +32,8 @@ namespace EldeLio.Providers
       if (rslt.RequestCompleted)
       {
         //  Convert JSON back into Object
-        r = JsonConvert.DeserializeObject<List<HBContainer>>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<List<HBContainer>>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);

@@ -31,7 +31,8 @@ namespace EldeLio.Providers
       if (rslt.RequestCompleted)
       {
         //  Convert JSON back into Object
-        r = JsonConvert.DeserializeObject<TdlAutomatedSPointsReadResponse>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<TdlAutomatedSPointsReadResponse>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);

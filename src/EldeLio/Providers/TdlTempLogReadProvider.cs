@@ -34,7 +34,8 @@ namespace EldeLio.Providers
       if (rslt.RequestCompleted)
       {
         //  Convert JSON back into Object
-        r = JsonConvert.DeserializeObject<TdlLogReadResponseData>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<TdlLogReadResponseData>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);

@@ -31,7 +31,8 @@ namespace EldeLio.Providers
       if (rslt.RequestCompleted)
       {
         //  Convert JSON back into Object
-        r = JsonConvert.DeserializeObject<TempGraphResponseData>(rslt.Content);
+        try { r = JsonConvert.DeserializeObject<TempGraphResponseData>(rslt.Content); }
+        catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
       }
       //  Return data
       OnRequestComplete(rslt.StatusCode, r);

@@ -32,7 +32,8 @@ namespace EldeLio.Providers
             // thread.
             if (resultantTripNoteCreateResponse.RequestCompleted)
             {
-                tripNoteCreateResponse = JsonConvert.DeserializeObject<TripNoteCreateResponse>(resultantTripNoteCreateResponse.Content);
+                try { tripNoteCreateResponse = JsonConvert.DeserializeObject<TripNoteCreateResponse>(resultantTripNoteCreateResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantTripNoteCreateResponse.StatusCode, tripNoteCreateResponse);
         }

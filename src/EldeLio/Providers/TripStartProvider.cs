@@ -33,7 +33,8 @@ namespace EldeLio.Providers
             // thread.
             if (resultantTripStartResponse.RequestCompleted)
             {
-                tripStartResponse = JsonConvert.DeserializeObject<TripStartResponse>(resultantTripStartResponse.Content);
+                try { tripStartResponse = JsonConvert.DeserializeObject<TripStartResponse>(resultantTripStartResponse.Content); }
+                catch (JsonException ex) { OnFeedback(FeedbackEventType.Err, ex.Message); }
             }
             OnRequestComplete(resultantTripStartResponse.StatusCode, tripStartResponse);
         }
