@@ -82,6 +82,9 @@ namespace BelneZa.Tests
 
             Assert.Equal(new byte[] { 72 }, Wait(battery));
             Assert.Equal(1.38f, Wait(reading).Temperature, 3);
+            // flag 0x02 alone marks Celsius (0x04 is the record type); without it the value is Fahrenheit
+            Assert.Equal(1.38f, BleDevTAProbe.ParseTempDataResponse(new byte[] { 0x02, 0x8a, 0, 0, 0xfe }).Temperature, 3);
+            Assert.Equal(0f, BleDevTAProbe.ParseTempDataResponse(new byte[] { 0x04, 0x80, 0x0c, 0, 0xfe }).Temperature, 3);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // The dashboard's "already done" check of scheduled and daily tasks against the completed-task log.
+    // The dashboard's checks of scheduled and daily tasks: "already done" against the completed-task log, and the time left.
     public class TasksHistoryTests
     {
         static readonly DateTime Day = new DateTime(2024, 6, 10, 0, 0, 0, DateTimeKind.Utc);
@@ -34,6 +34,15 @@ namespace EldeLio.Tests
             // before today's start the period began at yesterday's start
             Assert.True(Done(Day.AddHours(-15)).IsTaskAlreadyPerformed(task, Day.AddHours(6), Offset));
             Assert.False(Done(Day.AddHours(9), "other").IsTaskAlreadyPerformed(task, Day.AddHours(15), Offset));
+        }
+
+        [Fact]
+        public void OvernightTask_AfterMidnightHasTheTimeLeftUntilItsEnd()
+        {
+            var task = new FsmScheduleTask { TimeFrame = ETaskTimeFrame.Hourly, LocalStartTime = new TimeSpan(22, 0, 0), LocalEndTime = new TimeSpan(2, 0, 0) };
+
+            Assert.Equal(TimeSpan.FromHours(3), task.GetTimeLeft(Day.AddHours(23), Offset));
+            Assert.Equal(TimeSpan.FromHours(1), task.GetTimeLeft(Day.AddHours(1), Offset));
         }
 
         [Fact]

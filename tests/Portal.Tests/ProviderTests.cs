@@ -6,6 +6,7 @@ using EldeLio.Models.FsmObjects;
 using EldeLio.Models.RptObjects;
 using EldeLio.Models.Tdl;
 using EldeLio.Providers;
+using EldeLio.Utils;
 using Xunit;
 using static Portal.Tests.PortalFixture;
 
@@ -51,6 +52,26 @@ namespace Portal.Tests
             var img = Run(image, () => image.RunAsync(9001)).Response;
             Assert.Equal(6001, img.ReferenceObjectPkey);
             Assert.Equal(0x89, img.Image[0]);
+        }
+
+        [Fact]
+        public void UserReplyThatIsNotJsonIsReportedAndGivesNoUser()
+        {
+            // the gateway upload endpoint answers instead, in its binary format
+            var portalUrl = PortalUrlBuilder.GetHost();
+            PortalUrlBuilder.SetHost(portalUrl + "/BinPost.ashx?fname=");
+            try
+            {
+                var user = new UserReadProvider();
+                var errors = new List<string>();
+                user.Feedback += (s, e) => errors.Add(e.Message);
+                Assert.Null(Run(user, () => user.RunAsync(203)).Response);
+                Assert.NotEmpty(errors);
+            }
+            finally
+            {
+                PortalUrlBuilder.SetHost(portalUrl);
+            }
         }
 
         [Fact]
