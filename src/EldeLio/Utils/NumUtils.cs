@@ -69,16 +69,16 @@ namespace EldeLio.Utils
         }
 
         /// <summary>
-        /// True when any bit of mask is set in value.
+        /// True when every bit of mask is set in value.
         /// </summary>
         public static bool IsBitValueSet(uint value, uint mask)
         {
-            return (value & mask) != 0;
+            return (value & mask) == mask;
         }
 
         public static bool IsBitValueSet(ulong value, ulong mask)
         {
-            return (value & mask) != 0;
+            return (value & mask) == mask;
         }
 
         public static uint SetBitValue(uint value, uint mask)
