@@ -805,7 +805,7 @@ namespace ColdChain
 		    {
 		        // Totals are refreshed before the stats section so the counts reflect the current
 		        // time rather than the last refresh.
-		        fsmData.UpdateTasksTotals(null);    //WELRIFEN-823 - updating task totals before export data in TasksDiag dialog view
+		        fsmData.UpdateTasksTotals(null);
                 
                 sb.Append(Environment.NewLine);
                 sb.Append(Environment.NewLine).Append("List of current tasks");

@@ -9,7 +9,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J3, J4 and J7-J10: the settings page and the dashboard's tiles, filter and menu jobs.
+	/// The settings page and the dashboard's tiles, filter and menu jobs.
 	/// </summary>
 	public class DashboardJobsTests : AppJobsBase
 	{

@@ -9,7 +9,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J14 quick temperature, J15 probe calibration and J16 the Bluetooth quality test, against
+	/// Quick temperature, probe calibration and the Bluetooth quality test, against
 	/// the simulated devices (stubs/Mono.Android/devices.json unless a test names its own).
 	/// </summary>
 	public class ProbeJobsTests : AppJobsBase

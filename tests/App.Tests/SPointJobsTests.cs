@@ -11,7 +11,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J11 storage points, J12 gateways and J13 a gateway's Wi-Fi over Bluetooth advertising, from
+	/// Storage points, gateways and a gateway's Wi-Fi over Bluetooth advertising, from
 	/// the dashboard as a user goes.
 	/// </summary>
 	public class SPointJobsTests : AppJobsBase

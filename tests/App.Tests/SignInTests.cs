@@ -15,7 +15,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J1 and J2 through the real pages: the stand-in host starts the app against the portal
+	/// Sign-in and the account choice through the real pages: the stand-in host starts the app against the portal
 	/// stand-in, and the test types and taps on the text renderer as a user would.
 	/// </summary>
 	public class SignInTests : IDisposable

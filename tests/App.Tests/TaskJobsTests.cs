@@ -12,7 +12,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// J5, J17 and J6: task checklists run from the dashboard, checked against what the portal
+	/// Task checklists run from the dashboard, checked against what the portal
 	/// stand-in received.
 	/// </summary>
 	public class TaskJobsTests : AppJobsBase

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace BelneZa.Tests
 {
-    // The BelneZa pages that no app page calls (B1, B4, B6, B7), shown on a navigation page through
+    // The BelneZa pages that no app page calls, shown on a navigation page through
     // the stand-in platform's text renderer and driven with its commands (tap N, type N text, an
     // answer to a prompt), over the same Bluetooth layer and simulated devices.
     public partial class BluetoothLayerTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // The account tree the dashboard flattens into sensor/gateway lists, and the unit list built from them (L7).
+    // The account tree the dashboard flattens into sensor/gateway lists, and the unit list built from them.
     public class AccountTreeTests
     {
         static SPDetails Sp(long pkey, string id, int image = 0, int alerts = 0) => new SPDetails

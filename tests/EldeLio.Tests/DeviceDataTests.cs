@@ -11,7 +11,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L6 probe calibration, L7 sensor filter, L9 gateway connection stats, L10 import row validation.
+    // Probe calibration, sensor filter, gateway connection stats, import row validation.
     public class DeviceDataTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L5: the gateway configuration packets, read back record by record and shown with FormatCfgItemValue.
+    // The gateway configuration packets, read back record by record and shown with FormatCfgItemValue.
     public class GatewayTransactionsTests
     {
         // Splits a transaction into its records; config items are shown as "Item=text".

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L1: gateway uploads built as the app builds them (GatewayUploadUtils.BuildXmitHeader, WaspStats)
+    // Gateway uploads built as the app builds them (GatewayUploadUtils.BuildXmitHeader, WaspStats)
     // and parsed back by StsParser.ParseGatewayUpload.
     public class GatewayUploadTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L2: the 24-hour audit grids of sensors and units.
+    // The 24-hour audit grids of sensors and units.
     public class HourlyAuditTests
     {
         // normal 2..6 °C, warning 0..8 °C

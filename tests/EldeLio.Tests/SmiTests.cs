@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L4: shipment temperature tests and the #key# references of their result texts.
+    // Shipment temperature tests and the #key# references of their result texts.
     public class SmiTests
     {
         static readonly DateTime Start = new DateTime(2024, 5, 1, 8, 0, 0, DateTimeKind.Utc);

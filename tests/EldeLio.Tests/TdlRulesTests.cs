@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EldeLio.Tests
 {
-    // L3: the temperature-log rules and the write payloads built for the outside log service.
+    // The temperature-log rules and the write payloads built for the outside log service.
     public class TdlRulesTests
     {
         static TdlLogReadData Log()

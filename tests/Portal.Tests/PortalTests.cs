@@ -17,7 +17,7 @@ using static Portal.Tests.PortalFixture;
 namespace Portal.Tests
 {
     // Sign-in, sample temperatures, the temperature graph and the gateway upload, through the
-    // library's own providers and GatewayUploadUtils against the portal stand-in (issue 3).
+    // library's own providers and GatewayUploadUtils against the portal stand-in.
     [Collection("portal")]
     public class PortalTests
     {

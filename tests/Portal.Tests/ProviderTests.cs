@@ -12,7 +12,7 @@ using static Portal.Tests.PortalFixture;
 
 namespace Portal.Tests
 {
-    // The providers that no app page calls (issue 8: L8, and the portal parts of L3 and L4),
+    // The providers that no app page calls (and the portal parts of the temperature log and shipments),
     // through the library's own providers against the portal stand-in.
     [Collection("portal")]
     public class ProviderTests

@@ -15,7 +15,7 @@ namespace EldeLio.Models.TrObjects
 		/// </summary>
 		public UnitOdometerGridItem()
 		{
-			// Design: See issue#1283 and in 1284. Clients handle presentation.
+			// Clients handle presentation.
 			StartOdometer = 0.0;		
 			EndOdometer = 0.0;
 		}

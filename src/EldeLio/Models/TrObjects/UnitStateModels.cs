@@ -302,7 +302,7 @@ namespace EldeLio.Models.TrObjects
 	}
 
 	/// <summary>
-	/// Allows client update of trailers. See issue 1173.
+	/// Allows client update of trailers.
 	/// </summary>
 	public class UnitStateOdometerUpdateRequest
     {
