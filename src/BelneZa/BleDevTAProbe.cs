@@ -39,8 +39,8 @@ namespace BelneZa
         public BleDevTAProbe()
         {
             Clear();
-            // The base class is expected to call KeepAlive at this interval, which rewrites the
-            // LED byte so the probe stays connected.
+            // The Bluetooth layer calls KeepAlive at this interval, which rewrites the LED byte
+            // so the probe stays connected.
             KeepAliveInterval = TimeSpan.FromMinutes(1.0);
         }
 

@@ -73,8 +73,8 @@ namespace BelneZa
 
         public void DownloadDevice(int days, bool forcedDownload)
             {
-                // Zero or negative days fall back to 14; RequestDataSendInit also clamps the range
-                // to 1..365.
+                // Zero or negative days fall back to 14; for an HBShip sensor RequestDataSendInit
+                // also sets days outside 1..365 to 14.
                 m_downloadDays = days > 0 ? days : 14;
                 m_forcedDownload = forcedDownload;
                 m_byteBuffer = null;
@@ -284,7 +284,7 @@ namespace BelneZa
 
                 // Copies the full 20 bytes of each response, clipped at the buffer end so the
                 // final partial portion cannot overrun it. Example: 100 B of data gives a 126 B
-                // buffer, filled after 5 portions with the last 14 bytes discarded.
+                // buffer, which 5 portions after the 26-byte header fill exactly.
                 for (int i = 0; i < 20; i++)
                     if (m_downloadedSize + i < m_sizeToDownload + XmitRecordSize)
                         m_byteBuffer[m_downloadedSize + i] = respData[i];

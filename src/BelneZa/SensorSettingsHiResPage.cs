@@ -139,8 +139,8 @@ namespace BelneZa
             m_hiResEnabledSwitch = new Switch { HorizontalOptions = LayoutOptions.Start };
             var hiResTempItvSecsLabel = new Label { Text = "Interval, min. 10s", FontSize = Uis.SmallFontSize };
             m_hiResTempItvSecs = new Entry { FontSize = Uis.NormalFontSize };
-            // The label shows the unit from TemperatureUtils, but the entered value is stored
-            // unconverted in the *Cels fields.
+            // The labels ask TemperatureUtils for the Celsius label, the unit in which the *Cels
+            // fields store the entered value.
             var hiResTempMinCelsLabel = new Label
                 { Text = $"Min. temperature, in {TemperatureUtils.GetUnitsLabel(true)}", FontSize = Uis.SmallFontSize };
             m_hiResTempMinCels = new Entry { FontSize = Uis.NormalFontSize };

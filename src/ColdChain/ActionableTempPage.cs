@@ -621,8 +621,8 @@ namespace ColdChain
                     m_canScan = false;
                     RemoveBleHandlers();
                     
-                    // Only the list page is popped here. The temperature page itself stays on the
-                    // stack, unlike the pop in TriggerFinishedEvent.
+                    // The list page has already popped itself, so this pop removes the temperature
+                    // page before the result is raised.
                     await Navigation.PopAsync();
                     
                     Complete(this, BuildResponseEventArgs(EActionResponseType.Responded, source));

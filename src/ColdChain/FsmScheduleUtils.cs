@@ -585,8 +585,8 @@ namespace ColdChain
         #region Tasks list
 
         /// <summary>
-        /// Grouping used for the task lists. Scheduled covers every known time frame except Daily,
-        /// which includes AdHoc.
+        /// Grouping used for the task lists. Scheduled covers every time frame except Daily and
+        /// AdHoc.
         /// </summary>
         public enum ETasksGroup
         {
@@ -596,8 +596,7 @@ namespace ColdChain
         }
         
         /// <summary>
-        /// Builds the selectable rows for one group. A null task list gives an empty list. Ad hoc
-        /// tasks match both the Scheduled and AdHoc filters.
+        /// Builds the selectable rows for one group. A null task list gives an empty list.
         /// </summary>
         public static List<SelListItem> BuildTasksSelList(List<FsmScheduleTask> tasks, ETasksGroup tasksGroup)
         {

@@ -688,7 +688,7 @@ namespace ColdChain
             // becomes "1", and "1" becomes "0".
             if ("1".Equals(logResult.Response))
             {
-                logResult.Response = "0";       // special response = no answer
+                logResult.Response = "0";       // special response = no
             }
             else
             {

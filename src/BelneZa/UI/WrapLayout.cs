@@ -102,7 +102,7 @@ namespace BelneZa.UI
 				//Check height after measurement
 				double dNewHeight = rowHeight + request.Request.Height + SpacingY;
 
-				//Too wide
+				//Too tall
 				if (dNewHeight > heightConstraint)
 				{
 					columns++;
@@ -222,7 +222,7 @@ namespace BelneZa.UI
 					// branch, which compares against width + x.
 					if (currentY + childheight > height + y)
 					{
-						//New row
+						//New column
 						currentY = y;
 						// The new column is offset by the widest child of the previous column.
 						currentX += groupWidth + SpacingX;

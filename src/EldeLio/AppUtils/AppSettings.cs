@@ -19,7 +19,7 @@ namespace EldeLio.AppUtils
         public string UserName { get; set; }
 
         /// <summary>
-        /// Kept as plain text alongside UserName.
+        /// Plain text in memory; AppCache.SaveSettings writes it encrypted.
         /// </summary>
         public string Password { get; set; }
 

@@ -12,7 +12,7 @@ namespace EldeLio.Models.RptObjects
         public List<Alert> AlertsList { get; set; }
 
         /// <summary>
-        /// Checks in a set order. Any open alert means Critical, an ActiveClosed defrost forces OK,
+        /// Checks in a set order. Any open alert means Critical, a defrosting point is OK,
         /// and otherwise Warning is given when IsA2TempCritical is true. SPState must not be null
         /// once AlertsList is empty.
         /// </summary>

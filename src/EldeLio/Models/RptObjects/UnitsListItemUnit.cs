@@ -52,7 +52,7 @@ namespace EldeLio.Models.RptObjects
             if (SPoints != null && SPoints.Count > 0)
             {
                 // Sentinels that any real reading replaces. If no point has a value, the labels
-                // show these numbers.
+                // show N/A, as these numbers are outside the valid range.
                 float spMin = 9999;
                 float spMax = -9999;
                 int tempValueCount = 0;
