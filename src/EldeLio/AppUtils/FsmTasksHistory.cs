@@ -37,7 +37,7 @@ namespace EldeLio.AppUtils
             // The task's local start minus the offset (its UTC start), taken as a time of day and
             // added to midnight of the check date.
             var taskTime = task.GetLocalStart(utcOffset).Subtract(utcOffset);  // CALCULATE UTC TASK TIME
-            var deadlineTime = new DateTime(checkDateTimeUtc.Year, checkDateTimeUtc.Month, checkDateTimeUtc.Day).Add(taskTime); // CALCULATE UTC START TIME
+            var periodStartUtc = new DateTime(checkDateTimeUtc.Year, checkDateTimeUtc.Month, checkDateTimeUtc.Day).Add(taskTime); // CALCULATE UTC START TIME
             foreach (var tl in TasksLog)
             {
                 if (tl.AdminContainerPkey == task.AdminContainerPkey 
@@ -59,14 +59,14 @@ namespace EldeLio.AppUtils
                         // If today's start is still ahead, the current period began at yesterday's
                         // start. Example: start 08:00, check 06:00, period begins at 08:00 the
                         // previous day.
-                        if (deadlineTime > checkDateTimeUtc)
+                        if (periodStartUtc > checkDateTimeUtc)
                         {
-                            deadlineTime = deadlineTime.AddHours(-24); //DAYLY OFFSET
+                            periodStartUtc = periodStartUtc.AddHours(-24); //DAYLY OFFSET
                         }
                         
                         // Any completion since the start of the current period counts, regardless
                         // of which log was newest.
-                        if (tl.CompletedTime >= deadlineTime)
+                        if (tl.CompletedTime >= periodStartUtc)
                         {
                             alreadyDone = true;
                             break;

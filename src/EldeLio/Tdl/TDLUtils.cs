@@ -432,7 +432,7 @@ namespace EldeLio.Tdl
         /// Determines if Log needs to be performed depending on the now
         /// Odd hours 15:00 - 45:00 Even hours should be disabled
         /// </summary>
-        /// <param name="now"></param>
+        /// <param name="timestamp"></param>
         /// <returns></returns>
         public static bool CanPerformLog(DateTime now)
         {
@@ -454,7 +454,7 @@ namespace EldeLio.Tdl
         /// Determines if the given timestamp is w/in [-before, +after] bounds
         /// of a closest "odd date time"
         /// </summary>
-        /// <param name="now"></param>
+        /// <param name="timestamp"></param>
         /// <returns></returns>
         public static bool CanPerformLog(DateTime timestamp, int minsBefore, int minsAfter)
         {
@@ -463,10 +463,10 @@ namespace EldeLio.Tdl
             // its name, the result is rounded up to the odd hour rather than down.
             DateTime odd = GetClosestOddDateTime(timestamp);
 
-            DateTime after = odd.AddMinutes(-minsBefore);
-            DateTime before = odd.AddMinutes(minsAfter);
+            DateTime windowStart = odd.AddMinutes(-minsBefore);
+            DateTime windowEnd = odd.AddMinutes(minsAfter);
             
-            return timestamp >= after && timestamp <= before;
+            return timestamp >= windowStart && timestamp <= windowEnd;
         }
 
         /// <summary>

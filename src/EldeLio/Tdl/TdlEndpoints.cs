@@ -36,11 +36,11 @@ namespace EldeLio.Tdl
 
             try
             {
-                result = ThlLoginStep1(req, state);
+                result = TdlLoginStep1(req, state);
 
                 if (result == TdlLogReadResponseData.TdlLogReadResult.Success)
                 {
-                    result = ThlLoginStep2(state);
+                    result = TdlLoginStep2(state);
                 }
             }
             catch (Exception ex)
@@ -64,11 +64,11 @@ namespace EldeLio.Tdl
 
             try
             {
-                resp.Result = ThlLoginStep1(req, resp.State);
+                resp.Result = TdlLoginStep1(req, resp.State);
 
                 if (resp.Result == TdlLogReadResponseData.TdlLogReadResult.Success)
                 {
-                    resp.Result = ThlLoginStep2(resp.State);
+                    resp.Result = TdlLoginStep2(resp.State);
 
                     if (resp.Result == TdlLogReadResponseData.TdlLogReadResult.Success)
                     {
@@ -128,11 +128,11 @@ namespace EldeLio.Tdl
         public TdlLogReadResponseData LoginAPI(TdlLogReadRequestData request)
         {
             TdlLogReadResponseData resp = new TdlLogReadResponseData();
-            resp.Result = ThlLoginStep1(request, resp.State);
+            resp.Result = TdlLoginStep1(request, resp.State);
 
             if (resp.Result == TdlLogReadResponseData.TdlLogReadResult.Success)
             {
-                resp.Result = ThlLoginStep2(resp.State);
+                resp.Result = TdlLoginStep2(resp.State);
             }
 
             // Stores the step-2 JSESSIONID, not the step-1 one, together with the SSO value. These
@@ -415,7 +415,7 @@ namespace EldeLio.Tdl
         /// First login step. Posts the user name with Basic authorization and collects JSESSIONID
         /// and JSESSIONIDSSO from Set-Cookie. Success requires both values.
         /// </summary>
-        public TdlLogReadResponseData.TdlLogReadResult ThlLoginStep1(TdlLogReadRequestData req, TdlLogConnState state)
+        public TdlLogReadResponseData.TdlLogReadResult TdlLoginStep1(TdlLogReadRequestData req, TdlLogConnState state)
         {
             ShowFeedback("Login step 1/2");
             var result = TdlLogReadResponseData.TdlLogReadResult.FailUnknownError;
@@ -488,7 +488,7 @@ namespace EldeLio.Tdl
         /// Second login step. Sends only the SSO cookie and reads a new JSESSIONID and the user id
         /// from the user-rights response.
         /// </summary>
-        public TdlLogReadResponseData.TdlLogReadResult ThlLoginStep2(TdlLogConnState state)
+        public TdlLogReadResponseData.TdlLogReadResult TdlLoginStep2(TdlLogConnState state)
         {
             ShowFeedback("Login step 2/2");
             var result = TdlLogReadResponseData.TdlLogReadResult.FailUnknownError;

@@ -115,18 +115,18 @@ namespace EldeLio.Models.RptObjects
                 DateTime d = tempdate ?? DateTime.UtcNow;
                 // Time of day packed as HHMM, e.g. 14:35 becomes 1435; cycle start and end are
                 // compared in the same form.
-                int convDate = d.Hour*100 + d.Minute; 
+                int timeOfDay = d.Hour*100 + d.Minute; 
                 // Bounds are exclusive, so a reading at exactly the start or end minute is not
                 // counted as defrosting.
-                if (sp.DefrostCycles.Any(dc => convDate > dc.StartTime && convDate < dc.EndTime))
+                if (sp.DefrostCycles.Any(dc => timeOfDay > dc.StartTime && timeOfDay < dc.EndTime))
                     return EDefrostState.Defrosting;
 
-                var tmpProver = sp.DefrostCycles;
+                var wrappedCycles = sp.DefrostCycles;
                 // Cycles whose end is before their start wrap past midnight, e.g. 2330 to 0030.
-                tmpProver = tmpProver.Where(dc => dc.EndTime < dc.StartTime).ToList();
+                wrappedCycles = wrappedCycles.Where(dc => dc.EndTime < dc.StartTime).ToList();
                 // A wrapped cycle covers times after its start or before its end; e.g. 2345 or
                 // 0015 match 2330 to 0030.
-                if(tmpProver.Count > 0 && tmpProver.Any(dc=> convDate > dc.StartTime || convDate < dc.EndTime))
+                if(wrappedCycles.Count > 0 && wrappedCycles.Any(dc=> timeOfDay > dc.StartTime || timeOfDay < dc.EndTime))
                     return EDefrostState.Defrosting;
             }
 

@@ -45,7 +45,7 @@ namespace EldeLio.Models.SrcObjects
         /// Bytes are taken most significant first. For example, 01 02 03 04 gives 0x01020304 =
         /// 16909060.
         /// </summary>
-        private static uint ReadLittleEndianUInt32(BinaryReader br)
+        private static uint ReadBigEndianUInt32(BinaryReader br)
         {
             byte reader1 = br.ReadByte();
             byte reader2 = br.ReadByte();
@@ -54,7 +54,7 @@ namespace EldeLio.Models.SrcObjects
             return (uint)(reader1 * 256 * 256 * 256 + reader2 * 256 * 256 + reader3 * 256 + reader4);
         }
 
-        private static uint ReadLittleEndianUInt32(MemoryStream br)
+        private static uint ReadBigEndianUInt32(MemoryStream br)
         {
             byte reader1 = (byte)br.ReadByte();
             byte reader2 = (byte)br.ReadByte();
@@ -66,14 +66,14 @@ namespace EldeLio.Models.SrcObjects
         /// <summary>
         /// Most significant byte first. For example, 01 02 gives 258.
         /// </summary>
-        private static ushort ReadLittleEndianUInt16(BinaryReader br)
+        private static ushort ReadBigEndianUInt16(BinaryReader br)
         {
             byte reader1 = br.ReadByte();
             byte reader2 = br.ReadByte();
             return (ushort)(reader1 * 256 + reader2);
         }
 
-        private static ushort ReadLittleEndianUInt16(MemoryStream br)
+        private static ushort ReadBigEndianUInt16(MemoryStream br)
         {
             byte reader1 = (byte)br.ReadByte();
             byte reader2 = (byte)br.ReadByte();
@@ -103,7 +103,7 @@ namespace EldeLio.Models.SrcObjects
                 DateTime dt = DateTime.UtcNow;
 
                 // add the meta reading for the entire gateway...
-                uint statsId = ReadLittleEndianUInt32(br);
+                uint statsId = ReadBigEndianUInt32(br);
                 br.ReadByte();  // count of stat types
                 byte count = br.ReadByte(); // count of sensors including 0-meta entry
 
@@ -129,20 +129,20 @@ namespace EldeLio.Models.SrcObjects
                     stat1 = stats[sensorIdx];
                     for (int statIdx = 0; statIdx < statcnt; statIdx++)
                     {
-                        ushort virtReader = ReadLittleEndianUInt16(br);
+                        ushort statValue = ReadBigEndianUInt16(br);
                         switch (statIdx)
                         {
                             case 0:
-                                stat1.Discovered = virtReader;
+                                stat1.Discovered = statValue;
                                 break;
                             case 1:
-                                stat1.Attempted = virtReader;
+                                stat1.Attempted = statValue;
                                 break;
                             case 2:
-                                stat1.Connected = virtReader;
+                                stat1.Connected = statValue;
                                 break;
                             case 3:
-                                stat1.Downloaded = virtReader;
+                                stat1.Downloaded = statValue;
                                 break;
                         }
 
@@ -207,7 +207,7 @@ namespace EldeLio.Models.SrcObjects
                 DateTime dt = DateTime.UtcNow;
 
                 // add the meta reading for the entire gateway...
-                uint statsId = ReadLittleEndianUInt32(br);
+                uint statsId = ReadBigEndianUInt32(br);
                 br.ReadByte();  // count of stat types
                 byte count = (byte)br.ReadByte(); // count of sensors including 0-meta entry
 
@@ -234,20 +234,20 @@ namespace EldeLio.Models.SrcObjects
                     stat1 = stats[sensorIdx];
                     for (int statIdx = 0; statIdx < statcnt; statIdx++)
                     {
-                        ushort virtReader = ReadLittleEndianUInt16(br);
+                        ushort statValue = ReadBigEndianUInt16(br);
                         switch (statIdx)
                         {
                             case 0:
-                                stat1.Discovered = virtReader;
+                                stat1.Discovered = statValue;
                                 break;
                             case 1:
-                                stat1.Attempted = virtReader;
+                                stat1.Attempted = statValue;
                                 break;
                             case 2:
-                                stat1.Connected = virtReader;
+                                stat1.Connected = statValue;
                                 break;
                             case 3:
-                                stat1.Downloaded = virtReader;
+                                stat1.Downloaded = statValue;
                                 break;
                         }
 
