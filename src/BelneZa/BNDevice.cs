@@ -651,7 +651,7 @@ namespace BelneZa
 				info += "TMP '" + Name + "'";
 				break;
 			}
-			case 2 :
+			case BNTagDefines.ADVERT_DATA_TYPE_REPEATER :
 			{
 				// Repeater state?
 				string macLabel = "N/A";
@@ -660,9 +660,9 @@ namespace BelneZa
 				{
 					macLabel = StrUtils.Bytes2HexString(NumUtils.SubArray<byte>(Data2, 4, 3), ".");
 				}
-				string _Name = Name ?? "";
+				string nameOrEmpty = Name ?? "";
 				// Paired status is judged from the first letter of the name only.
-				bool pairStat = _Name.StartsWith("R") || _Name.StartsWith("B");
+				bool pairStat = nameOrEmpty.StartsWith("R") || nameOrEmpty.StartsWith("B");
 				info += "RPT '" + Name + "' " + (pairStat ? " => " + macLabel : " not paired");
 				break;
 			}
@@ -780,7 +780,7 @@ namespace BelneZa
 				case BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUM_ACCEL :
 					info += string.Format("rec:{0} age:{1} d-l:{2} clk:{3} rssi:{4}", RecId, DataAge, DownloadAge, Clock, Rssi);
 					break;
-				case 2 :
+				case BNTagDefines.ADVERT_DATA_TYPE_REPEATER :
 				{
 					int durationInMins = 0;
 					int margin = 0;

@@ -111,67 +111,67 @@ namespace BelneZa
         private void BNTagResponseUpdated(byte[] respData)
         {
             m_watchdog?.StillAlive();
-            int where = respData[0];
-            int letter = respData[1];
+            int cmdGroup = respData[0];
+            int cmdCode = respData[1];
             int index = respData[2];
-            ShowFeedback(String.Format("### {0}.{1}.{2}", where, letter, index));
+            ShowFeedback(String.Format("### {0}.{1}.{2}", cmdGroup, cmdCode, index));
 
             // Read order is applications 13, features 10, functionality 38, hi-res 40, then
             // temperature (group 1, command 0); each parse is followed by the next request.
-            if (where == 0)
+            if (cmdGroup == BNTagDefines.CMDCLASS_SYSTEM)
             {
-                switch (letter)
+                switch (cmdCode)
                 {
-                    case 13:
+                    case BNTagDefines.CMD_SYS_GET_APPLICATIONS:
                         m_cfg.ParseApplications(respData);
                         RequestDeviceFeatures();
                         break;
 
-                    case 10:
+                    case BNTagDefines.CMD_SYS_GET_FEATURES:
                         m_cfg.ParseDeviceFeatures(respData);
                         RequestFunctionality();
                         break;
 
-                    case 38:
+                    case BNTagDefines.CMD_SYS_GET_FUNCTIONALITY:
                         m_cfg.ParseFunctionality(respData);
                         RequestHiResSettings();
                         break;
 
-                    case 40:
+                    case BNTagDefines.CMD_SYS_GET_HIRES_SETTINGS:
                         m_cfg.ParseHiResSettings(respData);
                         RequestTempConfiguration();
                         break;
 
                     // Write order mirrors the read order: each acknowledgement (14, 11, 39, 41)
                     // triggers the next write, ending with the temperature write.
-                    case 14:
+                    case BNTagDefines.CMD_SYS_SET_APPLICATIONS:
                         WriteFeatures();
                         break;
 
-                    case 11:
+                    case BNTagDefines.CMD_SYS_SET_FEATURES:
                         WriteFunctionality();
                         break;
 
-                    case 39:
+                    case BNTagDefines.CMD_SYS_SET_FUNCTIONALITY:
                         WriteHiResSettings();
                         break;
 
-                    case 41:
+                    case BNTagDefines.CMD_SYS_SET_HIRES_SETTINGS:
                         WriteTempConfiguration();
                         break;
                 }
-            } else if (where == 1)
+            } else if (cmdGroup == BNTagDefines.CMDCLASS_APP_TEMPERATURE)
             {
-                switch (letter)
+                switch (cmdCode)
                 {
                     // Temperature
-                    case 0:
+                    case BNTagDefines.CMD_APP_TEMP_GET_BASIC_CFG:
                         m_cfg.ParseTemperatureCfg(respData);
                         SignalProcessFinished(true);
                         break;
 
                     // Temperature write
-                    case 1:
+                    case BNTagDefines.CMD_APP_TEMP_SET_BASIC_CFG:
                         // The log is sent only after the last write is acknowledged, so it records
                         // settings the sensor accepted in full.
                         if (m_writeConfigLog)
@@ -190,27 +190,27 @@ namespace BelneZa
         {
             // If BnSensor is null no command goes out and the run only ends through the watchdog
             // timeout.
-            m_ble.BnSensor?.SendComplexCommand(0, 13);
+            m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_APPLICATIONS);
         }
 
         private void RequestDeviceFeatures()
         {
-            m_ble.BnSensor?.SendComplexCommand(0, 10);
+            m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_FEATURES);
         }
 
         private void RequestTempConfiguration()
         {
-            m_ble.BnSensor?.SendComplexCommand(1, 0);
+            m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_APP_TEMPERATURE, BNTagDefines.CMD_APP_TEMP_GET_BASIC_CFG);
         }
 
         private void RequestFunctionality()
         {
-            m_ble.BnSensor?.SendComplexCommand(0, 38);
+            m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_FUNCTIONALITY);
         }
 
         private void RequestHiResSettings()
         {
-            m_ble.BnSensor?.SendComplexCommand(0, 40);
+            m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_HIRES_SETTINGS);
         }
 
         #endregion
@@ -221,35 +221,35 @@ namespace BelneZa
         {
             ShowFeedback("WriteApplications");
             var buf = m_cfg.BuildApplicationsBuffer();
-            m_ble.BnSensor?.SendComplexCommandByteBuffer(0, 14, buf);
+            m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_SET_APPLICATIONS, buf);
         }
 
         private void WriteFeatures()
         {
             ShowFeedback("WriteFeatures");
             var buf = m_cfg.BuildDeviceFeaturesBuffer();
-            m_ble.BnSensor?.SendComplexCommandByteBuffer(0, 11, buf);
+            m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_SET_FEATURES, buf);
         }
 
         private void WriteFunctionality()
         {
             ShowFeedback("WriteFunctionality");
             var buf = m_cfg.BuildFunctionalityBuffer();
-            m_ble.BnSensor?.SendComplexCommandByteBuffer(0, 39, buf);
+            m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_SET_FUNCTIONALITY, buf);
         }
 
         private void WriteHiResSettings()
         {
             ShowFeedback("WriteHiResSettings");
             var buf = m_cfg.BuildHiResSettingsBuffer();
-            m_ble.BnSensor?.SendComplexCommandByteBuffer(0, 41, buf);
+            m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_SET_HIRES_SETTINGS, buf);
         }
 
         private void WriteTempConfiguration()
         {
             ShowFeedback("WriteTempConfiguration");
             var buf = m_cfg.BuildTemperatureCfgBuffer();
-            m_ble.BnSensor?.SendComplexCommandByteBuffer(1, 1, buf);
+            m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_APP_TEMPERATURE, BNTagDefines.CMD_APP_TEMP_SET_BASIC_CFG, buf);
         }
 
         private void WriteConfigLog()

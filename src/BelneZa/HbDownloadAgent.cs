@@ -135,14 +135,14 @@ namespace BelneZa
             {
                 m_downloadStep = REC_DOWNLOAD_STEP_1_TAG_ID;
                 ShowFeedback("Requesting device ID...");
-                m_ble.BnSensor?.SendComplexCommand(0, 3);
+                m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_TAG_ID);
             }
 
             private  void RequestCodeVersion()
             {
                 m_downloadStep = REC_DOWNLOAD_STEP_2_VERSION;
                 ShowFeedback("Requesting code version...");
-                m_ble.BnSensor?.SendComplexCommand(0, 9);
+                m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_GET_VERSION);
             }
 
             private   void RequestDataSendInit()
@@ -156,11 +156,11 @@ namespace BelneZa
                     payload[0] = (byte) (m_forcedDownload ? 2 : 1);
                     // The window is sent in hours: 14 days gives 336.
                     BinUtils.UInt16ToPayloadBytes((ushort) (m_downloadDays * 24), payload, 1);
-                    m_ble.BnSensor?.SendComplexCommandByteBuffer(0, 30, payload);
+                    m_ble.BnSensor?.SendComplexCommandByteBuffer(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_INIT_SEND_SOME_DATA, payload);
                 }
                 else
                 {            
-                    m_ble.BnSensor?.SendComplexCommand(0, 31);
+                    m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_INIT_SEND_ALL_RECS);
                 }
 
             }
@@ -190,21 +190,21 @@ namespace BelneZa
             
             private  void RequestNextDataPortion()
             {           
-                m_ble.BnSensor?.SendComplexCommand(0, 34);   
+                m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_SEND_RECORDS);   
             }
 
             private  void AckDownloadedRecords()
             {
                 ShowFeedback("Acknowledging data...");
                 m_downloadStep = REC_DOWNLOAD_STEP_5_ACK;
-                m_ble.BnSensor?.SendComplexCommand(0, 35);
+                m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_ACK_SENDING);
             }
 
             private  void EraseRdb()
             {
                 ShowFeedback("Erasing records database...");
                 m_downloadStep = REC_DOWNLOAD_STEP_5_ERASE;
-                m_ble.BnSensor?.SendComplexCommand(0, 36);
+                m_ble.BnSensor?.SendComplexCommand(BNTagDefines.CMDCLASS_SYSTEM, BNTagDefines.CMD_SYS_ERASE_ALL_RECORDS);
             }
 
             private  void BNTagResponseUpdated(byte[] respData)
@@ -229,7 +229,7 @@ namespace BelneZa
                 }
                 else if (m_downloadStep == REC_DOWNLOAD_STEP_3_INIT)
                 {
-                    if (status == 0)
+                    if (status == BNTagDefines.CMDRESP_SUCCESS)
                     {
                         uint size = BinUtils.PayloadBytesToUInt32(respData, 3);
                         if (size > 0)
@@ -251,7 +251,7 @@ namespace BelneZa
                             SignalDownloadComplete(true);
                         }
                     }
-                    else if (status == 5)
+                    else if (status == BNTagDefines.CMDRESP_NO_DATA_AVAILABLE)
                     {
                         ShowFeedback("No data to download");
                         SignalDownloadComplete(true);
@@ -285,11 +285,11 @@ namespace BelneZa
                 // Copies the full 20 bytes of each response, clipped at the buffer end so the
                 // final partial portion cannot overrun it. Example: 100 B of data gives a 126 B
                 // buffer, which 5 portions after the 26-byte header fill exactly.
-                for (int i = 0; i < 20; i++)
+                for (int i = 0; i < BNTagDefines.BNTAG_COMM_BUFFER_LEN; i++)
                     if (m_downloadedSize + i < m_sizeToDownload + XmitRecordSize)
                         m_byteBuffer[m_downloadedSize + i] = respData[i];
 
-                m_downloadedSize += 20;
+                m_downloadedSize += BNTagDefines.BNTAG_COMM_BUFFER_LEN;
                 ShowProgress((float) m_downloadedSize / (m_sizeToDownload + XmitRecordSize));
 
                 if (m_downloadedSize >= m_sizeToDownload + XmitRecordSize)
