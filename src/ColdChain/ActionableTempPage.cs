@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using EldeLio.AppUtils;
 using EldeLio.Events;
 using EldeLio.Fsm;
+using EldeLio.GarveTo;
 using EldeLio.Models.FsmObjects;
 using EldeLio.Utils;
 using BelneZa;
@@ -241,7 +242,7 @@ namespace ColdChain
                     {
                         // Each connected device class reports under its own fixed address, so the
                         // info label and the active-probe checks treat each class as one probe.
-                        ApplyTemperature(ftResult.Temperature, ftResult.Battery, 280379793539329L);
+                        ApplyTemperature(ftResult.Temperature, ftResult.Battery, BNTagDefines.SmartTempsProbeId);
                         // A pressed probe button accepts the reading at once, the same as tapping
                         // Accept, so it can finish the page or open the corrective action list.
                         if (ftResult.ButtonState > 0)
@@ -256,7 +257,7 @@ namespace ColdChain
                     var taResult = BleDevTAProbe.ParseTempDataResponse(e.Bytes);
                     if (taResult.Success)
                     {
-                        ApplyTemperature(taResult.Temperature, 0, 280379793539331L);
+                        ApplyTemperature(taResult.Temperature, 0, BNTagDefines.TAProbeId);
                     }
 
                     break;
@@ -265,7 +266,7 @@ namespace ColdChain
                     var msResult = BleDevMsIrTempGun.ParseTempDataResponse(e.Bytes);
                     if (msResult.Success)
                     {
-                        ApplyTemperature(msResult.Temperature, 0, 280379793539330L);
+                        ApplyTemperature(msResult.Temperature, 0, BNTagDefines.IrGunTempProbeId);
                     }
                     break;
             }

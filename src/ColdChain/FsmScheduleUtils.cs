@@ -273,7 +273,7 @@ namespace ColdChain
             // Sort out max minimum checks per unit
             foreach (var unit in res.Units)
             {
-                int minimum = GetUnitMiniumChecks(taskUnits, unit.UnitDescriptionId);
+                int minimum = GetUnitMinimumChecks(taskUnits, unit.UnitDescriptionId);
                 RemoveExtraItems(unit, minimum);
             }
 
@@ -317,7 +317,7 @@ namespace ColdChain
         /// there are no task units or no match, 1000 is returned, which in practice keeps every
         /// item.
         /// </summary>
-        static int GetUnitMiniumChecks(List<FsmScheduleUnit> taskUnits, string unitDescriptionId)
+        static int GetUnitMinimumChecks(List<FsmScheduleUnit> taskUnits, string unitDescriptionId)
         {
             int minimum = 1000; // not restricted - all items included
 
@@ -942,23 +942,22 @@ namespace ColdChain
         }
 
         /// <summary>
-        /// Indices 1 to 10 must match the item order used by AppSettingsPage.GetItemValue. The
-        /// labels here are fixed to that order.
+        /// One line for each settings item, read by its AppSettingsPage key.
         /// </summary>
         private static string BuildAppSettings()
         {
             var sb = new StringBuilder();
 
-            sb.Append(Environment.NewLine).Append("Language: " + AppSettingsPage.GetItemValue(1));
-            sb.Append(Environment.NewLine).Append("TempUnits: " + AppSettingsPage.GetItemValue(2));
-            sb.Append(Environment.NewLine).Append("UiScale: " + AppSettingsPage.GetItemValue(3));
-            sb.Append(Environment.NewLine).Append("TempProbeType: " + AppSettingsPage.GetItemValue(4));
-            sb.Append(Environment.NewLine).Append("AskForInitials: " + AppSettingsPage.GetItemValue(5));
-            sb.Append(Environment.NewLine).Append("TempCorrActions: " + AppSettingsPage.GetItemValue(6));
-            sb.Append(Environment.NewLine).Append("AllowSkipCA: " + AppSettingsPage.GetItemValue(7));
-            sb.Append(Environment.NewLine).Append("NoTriggersCA: " + AppSettingsPage.GetItemValue(8));
-            sb.Append(Environment.NewLine).Append("TasksDeadlineWarning: " + AppSettingsPage.GetItemValue(9));
-            sb.Append(Environment.NewLine).Append("BubblingUp: " + AppSettingsPage.GetItemValue(10));
+            sb.Append(Environment.NewLine).Append("Language: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyLanguage));
+            sb.Append(Environment.NewLine).Append("TempUnits: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyTempUnits));
+            sb.Append(Environment.NewLine).Append("UiScale: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyUiScale));
+            sb.Append(Environment.NewLine).Append("TempProbeType: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyTempProbeType));
+            sb.Append(Environment.NewLine).Append("AskForInitials: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyAskForInitials));
+            sb.Append(Environment.NewLine).Append("TempCorrActions: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyTempCorrActions));
+            sb.Append(Environment.NewLine).Append("AllowSkipCA: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyAllowSkipCA));
+            sb.Append(Environment.NewLine).Append("NoTriggersCA: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyNoTriggersCA));
+            sb.Append(Environment.NewLine).Append("TasksDeadlineWarning: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyTasksDeadlineWarning));
+            sb.Append(Environment.NewLine).Append("BubblingUp: " + AppSettingsPage.GetItemValue(AppSettingsPage.ItemKeyBubblingUp));
 
             return sb.ToString();
         }

@@ -401,7 +401,7 @@ namespace ColdChain
 
                     switch (rspCode)
                     {
-                        case 1: // success !
+                        case (int)LoginUserResponseData.ResponseCodes.Success: // success !
                             AppCache.HbUser = e.Response.HBUser;
 
                             if (loginIntent == ELoginIntent.LoginToApp)
@@ -438,19 +438,19 @@ namespace ColdChain
 
                             break;
 
-                        case 2: // user not found
+                        case (int)LoginUserResponseData.ResponseCodes.UserNotFound: // user not found
                             UIUtils.ShowError(Xlt.M("ERR_USER_NOT_FOUND", "User not found"), 2000);
                             break;
 
-                        case 3: // invalid name/password
+                        case (int)LoginUserResponseData.ResponseCodes.InvalidPassword: // invalid name/password
                             UIUtils.ShowError(Xlt.M("ERR_INV_NAME_PASS", "Invalid user name or password"), 2000);
                             break;
 
-                        case 5: // no response
+                        case (int)LoginUserResponseData.ResponseCodes.NoRespFromServer: // no response
                             UIUtils.ShowError(Xlt.M("ERR_NO_SERVER_RESP", "No response from server"), 2000);
                             break;
 
-                        case 4: // Already logged in
+                        case (int)LoginUserResponseData.ResponseCodes.AlreadyLoggedIn: // Already logged in
                             UIUtils.ShowError(Xlt.M("ERR_ALREADY_LOGGEDIN", "Already logged in"), 2000);
                             break;
 

@@ -191,42 +191,42 @@ namespace ColdChain
             tempRow.Children.Add(tempIndicatorStack);
             
             // Detail Grid
-            var detailslGrid = new Grid{ColumnSpacing = 12};
-            detailslGrid.ColumnDefinitions.Add(new ColumnDefinition {Width = new GridLength(1, GridUnitType.Auto)});
-            detailslGrid.ColumnDefinitions.Add(new ColumnDefinition()); // text
+            var detailsGrid = new Grid{ColumnSpacing = 12};
+            detailsGrid.ColumnDefinitions.Add(new ColumnDefinition {Width = new GridLength(1, GridUnitType.Auto)});
+            detailsGrid.ColumnDefinitions.Add(new ColumnDefinition()); // text
 
-            detailslGrid.RowDefinitions.Add(new RowDefinition());
-            detailslGrid.RowDefinitions.Add(new RowDefinition());
-            detailslGrid.RowDefinitions.Add(new RowDefinition());
+            detailsGrid.RowDefinitions.Add(new RowDefinition());
+            detailsGrid.RowDefinitions.Add(new RowDefinition());
+            detailsGrid.RowDefinitions.Add(new RowDefinition());
 
             var locationLabel = new Label();
             locationLabel.SetBinding(Label.TextProperty, new Binding("DispLocation"));
             
-            detailslGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_UNIT_SP", "Unit - SP:")}), 0, 0);
-            detailslGrid.Children.Add(Bind(SkinValue(locationLabel)), 1, 0);
+            detailsGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_UNIT_SP", "Unit - SP:")}), 0, 0);
+            detailsGrid.Children.Add(Bind(SkinValue(locationLabel)), 1, 0);
             
             var descrLabel = new Label();
             descrLabel.SetBinding(Label.TextProperty, new Binding("DispSpDescription"));
-            detailslGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_DESCR", "Description") + ":"}), 0, 1);
-            detailslGrid.Children.Add(Bind(SkinValue(descrLabel)), 1, 1);
+            detailsGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_DESCR", "Description") + ":"}), 0, 1);
+            detailsGrid.Children.Add(Bind(SkinValue(descrLabel)), 1, 1);
 
             var typeLabel = new Label();
             typeLabel.SetBinding(Label.TextProperty, new Binding("DispUnitDescription"));
-            detailslGrid.Children.Add(Bind(SkinValue(typeLabel, small:true)), 1, 2);
+            detailsGrid.Children.Add(Bind(SkinValue(typeLabel, small:true)), 1, 2);
             
-            detailslGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_SENSOR_ID", "Sensor ID") + ":"}), 0, 3);
+            detailsGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_SENSOR_ID", "Sensor ID") + ":"}), 0, 3);
             var macAddressLabel = new Label { FontSize = Uis.NormalFontSize };
             macAddressLabel.SetBinding(Label.TextProperty, new Binding("DispSensorAddress"));
-            detailslGrid.Children.Add(Bind(SkinValue(macAddressLabel)), 1, 3);
+            detailsGrid.Children.Add(Bind(SkinValue(macAddressLabel)), 1, 3);
 
-            detailslGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_UPDATED", "Updated") + ":"}), 0, 4);
+            detailsGrid.Children.Add(SkinLabel(new Label { Text = Xlt.M("SP_UPDATED", "Updated") + ":"}), 0, 4);
             var lastUpdatedLabel = new Label { FontSize = Uis.NormalFontSize };
             lastUpdatedLabel.SetBinding(Label.TextProperty, new Binding("DispLastUpdatedAge"));
-            detailslGrid.Children.Add(Bind(SkinValue(lastUpdatedLabel)), 1, 4);
+            detailsGrid.Children.Add(Bind(SkinValue(lastUpdatedLabel)), 1, 4);
 
             var lastUpdatedDate = new Label { FontSize = Uis.NormalFontSize };
             lastUpdatedDate.SetBinding(Label.TextProperty, new Binding("DispLastUpdated"));
-            detailslGrid.Children.Add(Bind(SkinValue(lastUpdatedDate, small: true)), 1, 5);
+            detailsGrid.Children.Add(Bind(SkinValue(lastUpdatedDate, small: true)), 1, 5);
                     
             // Top StackLayout has temp row and detail grid
             var topStack = new StackLayout
@@ -235,7 +235,7 @@ namespace ColdChain
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
             var scrollView = new ScrollView();
-            scrollView.Content = detailslGrid;
+            scrollView.Content = detailsGrid;
             topStack.Children.Add(tempRow);
             topStack.Children.Add(scrollView);
 

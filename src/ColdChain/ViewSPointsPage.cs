@@ -234,8 +234,8 @@ namespace ColdChain
 				// Clears the highlight, so no row stays selected after returning from the details
 				// page.
 				m_listView.SelectedItem = null;
-				SPointDetailsPage androidSPDP = new SPointDetailsPage(e.Item as SPointListItem, AppCache.TopContainer.Pkey, AppCache.EntityDetails.TzOffset.UTCOffset);
-				Navigation.PushAsync(androidSPDP);
+				SPointDetailsPage detailsPage = new SPointDetailsPage(e.Item as SPointListItem, AppCache.TopContainer.Pkey, AppCache.EntityDetails.TzOffset.UTCOffset);
+				Navigation.PushAsync(detailsPage);
 			});
 		}
 
