@@ -395,7 +395,7 @@ namespace BelneZa
 
 				if ( bytes.Length >= 10 )
 				{
-					DownloadAge = (byte)bytes[8];
+					DownloadAge = bytes[8];
 					DataType = (byte)(bytes[9] & 0x7F);
 
 					// MsdPayload, Data1 and Data2 are copies taken at offsets 10, 10 and 16,
@@ -429,15 +429,15 @@ namespace BelneZa
 						{
 							Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 							RecId = BinUtils.PayloadBytesToUInt24( bytes, 13 );
-							Battery = (byte)bytes[(12)];
+							Battery = bytes[12];
 							if ( bytes.Length >= 20 )
 							{
 								Clock = BinUtils.PayloadBytesToUInt24( bytes, 16 );
 								// Stored in units of ten. Example: a byte of 12 gives DataAge 120.
-								DataAge = (byte)bytes[19] * 10;
+								DataAge = bytes[19] * 10;
 								if ( DataType == BNTagDefines.ADVERT_DATA_TYPE_TEMP_HUMIDITY  &&  bytes.Length >= 23 )
 								{
-									Humidity = (byte)bytes[22];
+									Humidity = bytes[22];
 								}
 							}
 						}
@@ -455,12 +455,12 @@ namespace BelneZa
 							AdvVisibilityTimeoutSecs = (ushort)( bytes[16] * 10 ),
 							TempCheckItvSecs = (ushort)( bytes[17] * 10 ),
 							TempPeriodicWriteItvSecs = (ushort)( bytes[18] * 60 ),
-							TempWriteOnDelta = (float)( (float)bytes[19] / 10f ),
+							TempWriteOnDelta = bytes[19] / 10f,
 						};
 						if ( bytes.Length >= 22 )
 						{
-							VersionMajor = (byte)bytes[20];
-							VersionMinor = (byte)bytes[21];
+							VersionMajor = bytes[20];
+							VersionMinor = bytes[21];
 							if ( bytes.Length >= 24 )
 							{
 								VersionBuild = BinUtils.PayloadBytesToUInt16(bytes, 22);
@@ -481,11 +481,11 @@ namespace BelneZa
 						RecId = BinUtils.PayloadBytesToUInt16( bytes, 10 );
 						Temperature = BinUtils.PayloadBytesToFloat( bytes, 12 );
 						ProbeVoltage = BinUtils.PayloadBytesToFloat( bytes, 17 );
-						Battery = (byte)bytes[21];
+						Battery = bytes[21];
 						if( bytes.Length >= 24 )
 						{
-							VersionMajor = (byte)bytes[22];
-							VersionMinor = (byte)bytes[23];
+							VersionMajor = bytes[22];
+							VersionMinor = bytes[23];
 						}
 						Clock = 0;
 						DataAge = 0;
@@ -494,8 +494,8 @@ namespace BelneZa
 					case BNTagDefines.ADVERT_DATA_TYPE_SENSOR_DEMO:
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
-						Battery = (byte)bytes[12];
-						Humidity = (byte)bytes[13];
+						Battery = bytes[12];
+						Humidity = bytes[13];
 						DataAge = 0;
 						Accelerometer = new sbyte[]{ (sbyte)bytes[14], (sbyte)bytes[15], (sbyte)bytes[16] };
 						// Here each magnetometer axis is one signed byte widened to Int16. The MAG
@@ -506,8 +506,8 @@ namespace BelneZa
 					case BNTagDefines.ADVERT_DATA_TYPE_MAGNET_DEMO:
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
-						Battery = (byte)bytes[12];
-						Humidity = (byte)bytes[13];
+						Battery = bytes[12];
+						Humidity = bytes[13];
 						DataAge = 0;
 						Accelerometer = new sbyte[]{ (sbyte)bytes[14], (sbyte)bytes[15], (sbyte)bytes[16] };
 						Magnetometer = new Int16[]{ (Int16)BinUtils.PayloadBytesToUInt16(bytes, 17), (Int16)BinUtils.PayloadBytesToUInt16(bytes, 19), (Int16)BinUtils.PayloadBytesToUInt16(bytes, 21) };
@@ -517,9 +517,9 @@ namespace BelneZa
 					{
 						Temperature = BinUtils.PayloadBytesTo2ByteTemperature( bytes, 10, Address );
 						RecId = BinUtils.PayloadBytesToUInt24( bytes, 13 );
-						Battery = (byte)bytes[12];
+						Battery = bytes[12];
 						DataAge = bytes[19] * 10;
-						Humidity = (byte)bytes[22];
+						Humidity = bytes[22];
 						Accelerometer = new sbyte[]{ (sbyte)bytes[16], (sbyte)bytes[17], (sbyte)bytes[18] };
 						// The axes come from bytes 20, 21 and 23. Byte 22 is humidity.
 						Magnetometer = new Int16[]{ (sbyte)bytes[20], (sbyte)bytes[21], (sbyte)bytes[23] };
@@ -551,11 +551,11 @@ namespace BelneZa
 		{
 			if ( bytes.Length >= ofs + 4 )
 			{
-				int id = (byte)bytes[ofs];
+				int id = bytes[ofs];
 				if ( id > 0 )
 				{
 					VersionMajor = id;
-					VersionMinor = (byte)bytes[ofs+1];
+					VersionMinor = bytes[ofs+1];
 					VersionBuild = BinUtils.PayloadBytesToUInt16(bytes, ofs+2);
 				}
 			}

@@ -219,7 +219,7 @@ namespace BelneZa
 
                 float scaler = (float)Math.Pow(10.0, exponent);
 
-                float scaled = (float)((float)unscaled * scaler);
+                float scaled = unscaled * scaler;
 
                 // When the Celsius flag bit is clear, the value is taken as Fahrenheit and
                 // converted.

@@ -142,7 +142,7 @@ namespace ColdChain
             };
             imageView.Children.Add(imageStack);
             // Bottom padding of 12 separates the state icon from the detail grid.
-            imageView.Padding = new Thickness(0, 4, 0, (double)(12));
+            imageView.Padding = new Thickness(0, 4, 0, 12);
 
             // Create the grid that will contain all the device parameter labels and values.
             var grid = new Grid()

@@ -49,23 +49,19 @@ namespace EldeLio.Utils {
                                 
         public static float ToFahrenheit(float celsius) {
             // 20°C gives 68°F.
-            var f = (celsius*9)/5 + 32;
-            return f;
+            return (celsius*9)/5 + 32;
         }
 
         public static decimal ToFahrenheit(decimal celsius) {
-            var f = (celsius * 9) / 5 + 32;
-            return f;
+            return (celsius * 9) / 5 + 32;
         }
 
         public static float ToCelsius(float fahrenheit) {
-            var f = ((fahrenheit - 32) * 5) / 9;
-            return f;
+            return ((fahrenheit - 32) * 5) / 9;
         }
 
         public static decimal ToCelsiusfromDecimal(decimal fahrenheit) {
-            var f = ((fahrenheit - 32) * 5) / 9;
-            return f;
+            return ((fahrenheit - 32) * 5) / 9;
         }
 
         public static string GetTemperatureLabel(float? temp, bool isCelsius, bool hideUnits = false, string empty="empty", string missed="missed") {
