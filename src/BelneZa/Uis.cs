@@ -22,8 +22,8 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
-				return factor * AppCache.Settings.UiScale;
+				var namedSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
+				return namedSize * AppCache.Settings.UiScale;
 			}
 		}
 
@@ -34,8 +34,8 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-				return factor * AppCache.Settings.UiScale;
+				var namedSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				return namedSize * AppCache.Settings.UiScale;
 			}
 		}
 
@@ -46,9 +46,9 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Default, typeof(Label));
+				var namedSize = Device.GetNamedSize(NamedSize.Default, typeof(Label));
 				// Smaller is 80% of normal; a 14 unit default font at scale 1 gives 11.2.
-				return factor * AppCache.Settings.UiScale * 0.8;
+				return namedSize * AppCache.Settings.UiScale * 0.8;
 			}
 		}
 
@@ -59,8 +59,8 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Default, typeof(Label));
-				return factor * AppCache.Settings.UiScale;
+				var namedSize = Device.GetNamedSize(NamedSize.Default, typeof(Label));
+				return namedSize * AppCache.Settings.UiScale;
 			}
 		}
 
@@ -71,9 +71,9 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Default, typeof(Label));
+				var namedSize = Device.GetNamedSize(NamedSize.Default, typeof(Label));
 				// Bigger is 120% of normal; a 14 unit default font at scale 1 gives 16.8.
-				return factor * AppCache.Settings.UiScale * 1.2;
+				return namedSize * AppCache.Settings.UiScale * 1.2;
 			}
 		}
 
@@ -84,8 +84,8 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Large, typeof(Label));
-				return factor * AppCache.Settings.UiScale;
+				var namedSize = Device.GetNamedSize(NamedSize.Large, typeof(Label));
+				return namedSize * AppCache.Settings.UiScale;
 			}
 		}
 
@@ -96,9 +96,9 @@ namespace BelneZa
 		{
 			get
 			{
-				var factor = Device.GetNamedSize(NamedSize.Large, typeof(Label));
+				var namedSize = Device.GetNamedSize(NamedSize.Large, typeof(Label));
 				// Large is 150% of the big size, built on the platform's Large named size.
-				return factor * AppCache.Settings.UiScale * 1.5;
+				return namedSize * AppCache.Settings.UiScale * 1.5;
 			}
 		}
 

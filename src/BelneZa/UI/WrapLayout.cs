@@ -85,8 +85,8 @@ namespace BelneZa.UI
 			double fullWidth = 0;
 			double fullHeight = 0;
 
-			double colWidth = 0;
-			double rowHeight = 0;
+			double tallestColumnHeight = 0;
+			double columnHeight = 0;
 
 			double dMinWidth = 0;
 			double dMinHeight = 0;
@@ -100,21 +100,20 @@ namespace BelneZa.UI
 				fullWidth = Math.Max(fullWidth, request.Request.Width);
 
 				//Check height after measurement
-				double dNewHeight = rowHeight + request.Request.Height + SpacingY;
+				double dNewHeight = columnHeight + request.Request.Height + SpacingY;
 
 				//Too tall
 				if (dNewHeight > heightConstraint)
 				{
 					columns++;
-					// The column width is kept from column heights here, so the final height is
-					// the tallest column, not a width.
-					colWidth = Math.Max(rowHeight, colWidth);
-					rowHeight = request.Request.Height;
+					// The tallest column so far gives the final height.
+					tallestColumnHeight = Math.Max(columnHeight, tallestColumnHeight);
+					columnHeight = request.Request.Height;
 				}
 				//Ok 
 				else
 				{
-					rowHeight = dNewHeight;
+					columnHeight = dNewHeight;
 				}
 
 				//Record highest value
@@ -125,14 +124,14 @@ namespace BelneZa.UI
 			//Check final dimensions
 			if (columns > 1)
 			{
-				fullHeight = Math.Max(rowHeight, colWidth);
+				fullHeight = Math.Max(columnHeight, tallestColumnHeight);
 				// Assumes every column is as wide as the widest child, e.g. 3 columns of 80-wide
 				// children give 240.
 				fullWidth = fullWidth * columns;
 			}
 			else
 			{
-				fullHeight = rowHeight;
+				fullHeight = columnHeight;
 			}
 
 			// return the total amount of space that the control would like to have

@@ -243,7 +243,7 @@ namespace EldeLio.Models.Tdl
                 // Iterate products of the storage unit
                 foreach (TdlConfigProduct product in kvp.Value)
                 {
-                    var isTplItem = product.IsTempReadingAutomated;
+                    var isProductAutomated = product.IsTempReadingAutomated;
                     TdlLogWriteDataSingleReadingV3 loggedTempPointReading = null;
                     string key1 = product.Item + ".0";
                     string key2 = product.Item + ".1";
@@ -264,10 +264,10 @@ namespace EldeLio.Models.Tdl
                         var isAutomated = item.IsTempReadingAutomated;
 
                         // A product is automated if both product and item are automated and the request lists the item.
-                        bool doesAppearOnLogDisplay = (isTplItem && isAutomated) && req.AutomatedSPoints.Contains(item.ItemCd);
+                        bool isAutomatedProduct = (isProductAutomated && isAutomated) && req.AutomatedSPoints.Contains(item.ItemCd);
 
                         // Client requests skip automated products.
-                        if ((req.RequestType == ETdlLogRequestType.Client) && (doesAppearOnLogDisplay))
+                        if ((req.RequestType == ETdlLogRequestType.Client) && (isAutomatedProduct))
                         {
                             // Client and server requests split the products between them: an
                             // automated product goes only to the server, and any other product
@@ -276,7 +276,7 @@ namespace EldeLio.Models.Tdl
                         }
 
                         // Server requests take only automated products.
-                        if ((req.RequestType == ETdlLogRequestType.Server) && (!doesAppearOnLogDisplay))
+                        if ((req.RequestType == ETdlLogRequestType.Server) && (!isAutomatedProduct))
                         {
                             continue;
                         }
@@ -284,7 +284,7 @@ namespace EldeLio.Models.Tdl
                         bool passedScheduleCheck = true;
 
                         // Check the equipment schedule for equipment units and automated products.
-                        if (isEquipmentUnit || doesAppearOnLogDisplay)
+                        if (isEquipmentUnit || isAutomatedProduct)
                         {
                             passedScheduleCheck = CheckHouseEquipmentForLog(product, hour);
                         }
