@@ -201,7 +201,7 @@ namespace ColdChain
         /// </summary>
         private void NaClicked(object sender, EventArgs e)
         {
-            m_response.Response = "-1";
+            m_response.Response = FsmActionableHistory.RespNA;
             Navigation.PopAsync();
             Complete(this, BuildResponseEventArgs(EActionResponseType.NotApplicable));
         }
@@ -282,9 +282,9 @@ namespace ColdChain
                 case EActionType.YesNo:
                     // A response of "-1" means nothing is selected yet here, because the N/A
                     // button completes the item directly and never reaches this check.
-                    if (!"-1".Equals(m_response.Response))   // not -1 (N/A)
+                    if (!FsmActionableHistory.RespNA.Equals(m_response.Response))   // not -1 (N/A)
                     {
-                        if (AppCache.Settings.NoTriggersCorrActions && "0".Equals(m_response.Response))
+                        if (AppCache.Settings.NoTriggersCorrActions && FsmActionableHistory.RespNo.Equals(m_response.Response))
                         {
                             GetActionableCorrectiveAction(m_actionable, ECorrActionType.Both, true);
                         }
@@ -449,7 +449,7 @@ namespace ColdChain
             Device.BeginInvokeOnMainThread(() =>
             {
                 if (responseType == EActionResponseType.NotApplicable)
-                    value = "-1";
+                    value = FsmActionableHistory.RespNA;
                 long longEquiv = value.CvtStrToLong(-1);
                 for (int i = 0; i < m_allItems.Count; i++)
                 {
@@ -671,9 +671,9 @@ namespace ColdChain
                     // The SelListItem key matches the parsed response in ApplyCheckbox, and Value
                     // is what gets stored as the response.
                     m_allItems.Add(new SelListItem(1, Xlt.M("WORD_YES", "Yes"))
-                    { Value = "1", ImageSource = "empty_32.png" });
+                    { Value = FsmActionableHistory.RespYes, ImageSource = "empty_32.png" });
                     m_allItems.Add(new SelListItem(0, Xlt.M("WORD_NO", "No"))
-                    { Value = "0", ImageSource = "empty_32.png" });
+                    { Value = FsmActionableHistory.RespNo, ImageSource = "empty_32.png" });
                     m_listView.ItemsSource = m_allItems;
                     controlsLayout.Children.Add(m_listView);
                     break;

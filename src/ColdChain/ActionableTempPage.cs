@@ -530,7 +530,7 @@ namespace ColdChain
         void NaClicked(Object sender, EventArgs e)
         {
             // "-1" marks not applicable in the stored response, rather than any temperature.
-            m_response.Response = "-1";
+            m_response.Response = FsmActionableHistory.RespNA;
             TriggerFinishedEvent(EActionResponseType.NotApplicable, EResponseSource.Manual);
         }
         

@@ -185,7 +185,7 @@ namespace ColdChain
                 return GetCheckboxStateImage(null, noIsProblem);
             }
             // Only the exact text "0" counts as NO; any other non-blank text counts as YES.
-            return GetCheckboxStateImage(!"0".Equals(result), noIsProblem);
+            return GetCheckboxStateImage(!FsmActionableHistory.RespNo.Equals(result), noIsProblem);
         }
 
         /// <summary>

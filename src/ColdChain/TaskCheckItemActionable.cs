@@ -120,7 +120,7 @@ namespace ColdChain
                             // NoTriggersCorrActions is set and the alert image otherwise; any
                             // other response shows OK.
                             return AppResUtils.GetTempImage(
-                                "0".Equals(Result.Response) ? 
+                                FsmActionableHistory.RespNo.Equals(Result.Response) ? 
                                     (AppCache.Settings.NoTriggersCorrActions ?
                                         AppResUtils.ETdlTemperatureImage.TempWarning : AppResUtils.ETdlTemperatureImage.TempBad) : 
                                     AppResUtils.ETdlTemperatureImage.TempOk);

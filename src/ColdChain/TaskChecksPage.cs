@@ -686,13 +686,13 @@ namespace ColdChain
 
             // The response flips between "1" and "0". A new result, or any value other than "1",
             // becomes "1", and "1" becomes "0".
-            if ("1".Equals(logResult.Response))
+            if (FsmActionableHistory.RespYes.Equals(logResult.Response))
             {
-                logResult.Response = "0";       // special response = no
+                logResult.Response = FsmActionableHistory.RespNo;       // special response = no
             }
             else
             {
-                logResult.Response = "1";       // special response = yes, have data
+                logResult.Response = FsmActionableHistory.RespYes;       // special response = yes, have data
             }
 
             // Unticking still counts as a response, so an item toggled back to "0" is recorded as
