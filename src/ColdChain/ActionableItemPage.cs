@@ -481,14 +481,16 @@ namespace ColdChain
                     break;
                 case EActionType.Number:
                     // Stored temperatures are in Celsius. The value is rounded to 2 places and
-                    // then converted to Fahrenheit for display, matching the unit of the limits.
+                    // then converted to Fahrenheit for display only, matching the unit of the
+                    // limits; the stored response keeps its Celsius value.
+                    string shownValue = response.Response;
                     if (m_celsiusConversionNecessary)
                     {
-                        float val = m_response.Response.CvtStrToFloat(0);
+                        float val = response.Response.CvtStrToFloat(0);
                         val = val.RoundFloat(2);
-                        m_response.Response = TemperatureUtils.ToFahrenheit(val).ToString();
+                        shownValue = TemperatureUtils.ToFahrenheit(val).ToString();
                     }
-                    ApplyResultText(response.Response, response.ResponseType);
+                    ApplyResultText(shownValue, response.ResponseType);
                     break;
                 case EActionType.Checkbox:
                 case EActionType.YesNo:

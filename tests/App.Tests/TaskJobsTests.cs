@@ -103,6 +103,33 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void DailyTask_TypedTemperatureReopenedInFahrenheit_KeepsItsValue()
+		{
+			lock (Portal.Portal.Store)
+			{
+				Portal.Portal.Store.Table("FsmAdminActionables").Add(JObject.Parse(@"{""PKey"": 97, ""AdminOrgMasterPkey"": 50, ""DescriptionID"": ""SOUPN"", ""ActionType"": 5, ""DescriptionText"": ""Soup temperature typed"", ""AdminDataRangePKey"": 83}"));
+				Portal.Portal.Store.Table("FsmScheduleItems").Add(JObject.Parse(@"{""PKey"": 11, ""AdminContainerPkey"": 1001, ""TaskDescriptionID"": ""OPEN"", ""UnitDescriptionID"": ""PREP"", ""ItemDescriptionID"": ""SOUPN"", ""Sequence"": 7, ""ScheduleItemType"": 3}"));
+			}
+			SignInToTasks();
+			OpenTask("Daily tasks", "Opening checks");
+			Tap("Prep Line");
+			Until(() => Screen.CurrentPage is TaskChecksPage);
+			Do("menu");
+			Answer("°C");                   // the checklist's unit toggle: Fahrenheit from here on
+
+			Tap("Soup temperature typed");
+			Type("Input", "150");
+			Tap("<Accept>");
+			for (int i = 0; i < 2; i++)     // reopened and left with Back, twice
+			{
+				Tap("Soup temperature typed");
+				Shows("Input: [150.008]");
+				Do("back");
+				Until(() => Screen.CurrentPage is TaskChecksPage);
+			}
+		}
+
+		[Fact]
 		public void DailyTask_ActionableTemperature_IsReadFromTheConnectedSmartProbe()
 		{
 			SignInToTasks();
