@@ -494,15 +494,15 @@ namespace EldeLio.Models.AdminObjects
             {
                 //if overnight, we need to boost the to time by 2400.  The time zone calc on the device
                 //will have adjusted the device time by adding that much to convert device time to local time.
+                var customHoursTo = sp.CustomHoursTo;
                 if (sp.CustomHoursFrom > sp.CustomHoursTo)
                 {
-                    // This writes into sp, so a window such as 2200 to 0600 stays at 3000
-                    // afterwards. A second call sees From < To and does not add the offset again.
-                    sp.CustomHoursTo += 2400;
+                    // Only the local copy is boosted, so sp keeps its window, e.g. 2200 to 0600.
+                    customHoursTo += 2400;
                 }
                 //already determined that the device time is >= the from time.  Check that it is
                 //also <= to time.
-                if (devTimeVal <= sp.CustomHoursTo)
+                if (devTimeVal <= customHoursTo)
                 {
                     inRange = true;
                 }
@@ -574,9 +574,9 @@ namespace EldeLio.Models.AdminObjects
                 return true;
             }
 
-            // Custom ranges and triggers are compared only while custom hours are in use. Changes
-            // made while they are unused keep existing alerts.
-            if (this.AreCustomHoursUsed == true)
+            // Custom ranges and triggers are compared while custom hours are in use or the point
+            // overrides its ranges at all. Changes made while neither applies keep existing alerts.
+            if (this.AreCustomHoursUsed == true || this.OverrideHoursSetting != OverrideHoursSetting.NeverOride)
             {
                 //user has changed one or more of the settings that determine warning and normal ranges, plus
                 //the trigger info.
