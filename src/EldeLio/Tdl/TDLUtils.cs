@@ -243,7 +243,7 @@ namespace EldeLio.Tdl
                 switch (endpoint)
                 {
                     case ETdlEndpoint.SyncLogs:
-                        baseUrl = "https://reporting.tempslogs.example/afmain/tt/service/v1/syncLogs"; break;
+                        baseUrl = "https://reporting.tempslogs.example/afmain/tt/service/v2/syncLogs"; break;
                     case ETdlEndpoint.Signon:
                         baseUrl = "https://reporting.tempslogs.example/afsignon/index.jsp"; break;
                     case ETdlEndpoint.UserRights:
